@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Squashes the child sprite's Y scale when any 2D trigger is entered, measured from the scale
+/// saved on enable.
+/// </summary>
+public class PlatformAnimation : MonoBehaviour {
+    GameObject obrazek;
+    public float krok=0.1f;
+    private float startScale;
+    void OnTriggerEnter2D(Collider2D col)
+    {
+        float number=0;
+        // With krok 0.1 this steps Y down to startScale - 0.9, then back up to startScale + 0.9 in
+        // the next loop.
+        for(int i=0;i<10;i++)
+        {
+            obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale + number, obrazek.transform.localScale.z);
+            number -= krok;
+        }
+        number =0;
+        for(int i=0;i<10;i++)
+        {
+            obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale + number, obrazek.transform.localScale.z);
+            number += krok;
+        }
+    }
+
+    void OnEnable()
+    {
+        // Requires a direct child named "Sprite", and startScale is read again on every enable.
+        obrazek = this.transform.FindChild("Sprite").gameObject;
+        startScale = obrazek.transform.localScale.y;
+    }
+    void Avake()
+    {
+        obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale, obrazek.transform.localScale.z);
+    }
+}

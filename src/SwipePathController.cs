@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class SwipePathController : MonoBehaviour
+{
+	public Rect patchControll;
+}
