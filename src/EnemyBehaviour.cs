@@ -323,6 +323,7 @@ public class EnemyBehaviour : Enemy_Base
             addCoins4Kill();
             addPoints4Kill();
             addGems4Kill();
+            MissionControl.Event("EnemyHitKill");
             normalSprite();
             _HP = HP;
             GameControl.clean(gameObject);

@@ -180,6 +180,7 @@ public class Enemy_Base : MonoBehaviour {
 				addGems4Kill();
 
 			if (isBoss == true) {
+				MissionControl.Event("BossDefeated");
 				GameControl.Instance.msg_GamePause(false);
 
 				StartCoroutine(anim_shake());

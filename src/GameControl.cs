@@ -460,6 +460,7 @@ public class GameControl:MonoBehaviour
 		// With a height of 300, the frontier goes to 135 and the player to 145.
 		worldGenerator.currentY=currentLevelDescriptor.levelHeight/2-15;
 		playerInstance.transform.localPosition= new Vector3(playerInstance.transform.localPosition.x, currentLevelDescriptor.levelHeight/2-5, -1);
+		wysokoscStartu=(int)(currentLevelDescriptor.levelHeight/2-5);
 
 		yield return new WaitForSeconds(3f);
 

@@ -721,7 +721,7 @@ public class Menu : MonoBehaviour
                     int secondNextIndex = (int)Mathf.Round(skinSwipeCtrl.smoothValue) + 2;
                     if (secondNextIndex > this.SkinList.Count - 1)
                     {
-                        secondNextIndex = 1;
+                        secondNextIndex -= this.SkinList.Count;
                     }
                     this.SkinList[secondNextIndex].SetActive(true);
                     this.SkinList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width + 50, this.setY(swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
@@ -862,7 +862,7 @@ public class Menu : MonoBehaviour
                     int secondNextIndex = (int)Mathf.Round(weaponSwipeCtrl.smoothValue) + 2;
                     if (secondNextIndex > this.WeaponList.Count - 1)
                     {
-                        secondNextIndex = 1;
+                        secondNextIndex -= this.WeaponList.Count;
                     }
                     this.WeaponList[secondNextIndex].SetActive(true);
                     this.WeaponList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width + 50, this.setY(swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
@@ -1011,7 +1011,7 @@ public class Menu : MonoBehaviour
                 int secondNextIndex = (int)Mathf.Round(levelSwipeCtrl.smoothValue) + 2;
                 if (secondNextIndex > this.LevelList.Count - 1)
                 {
-                    secondNextIndex = 1;
+                    secondNextIndex -= this.LevelList.Count;
                 }
                 this.LevelList[secondNextIndex].SetActive(true);
                 this.LevelList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width, this.setY(swipeOffset + 2 * levelTemplate.GetComponent<RectTransform>().rect.width), 0);

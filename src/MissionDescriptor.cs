@@ -45,5 +45,7 @@ public class MissionDescriptor : MonoBehaviour {
 	void sig_MissionFinished(){
 		Debug.Log ("Mission " + gameObject.name + " finished!");
 		GameControl.Instance.mention_missionComplete (this);
+		MarkAsFinished (GameControl.Instance.requestLevelName);
+		MissionControl.Unregister (this);
 	}
 }

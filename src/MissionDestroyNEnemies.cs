@@ -21,8 +21,8 @@ public class MissionDestroyNEnemies : MonoBehaviour {
 			if (counter >= targetNumber) { 
 				gameObject.SendMessage ("sig_MissionFinished");
 				OnMissionExit ();
-				// Only this component is destroyed; the MissionDescriptor stays registered in
-				// activeMissions.
+				// Only this component is destroyed; sig_MissionFinished unregisters the
+				// MissionDescriptor.
 				Destroy (this);
 			}
 		}

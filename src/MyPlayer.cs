@@ -112,6 +112,7 @@ public class MyPlayer: MonoBehaviour
 			//add skin multuplier!
 			var am = coin.coinValue * MyCoin.coinCollectionMultiplier * currentSkin.coinsMultiplier;
 			GameControl.Instance.external_coinPickup (am);		
+			MissionControl.Event ("CoinPickup");
 
 			coin.OnPlayerCoinPickup (gameWorld_Platforms);
 

@@ -268,7 +268,7 @@ public class WorldGenerator : MonoBehaviour
                         }
                         else
                         {
-                            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Platform || i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
+                            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.ObiektStatyczny || i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
                             {
                                 GameObject templatePlatformInstance = null;
 
@@ -468,6 +468,8 @@ public class WorldGenerator : MonoBehaviour
                                 {
                                     i.template.GetComponent<CustomShapeGenerator>().OnGeneratorStep(new WorldGeneratorStepMessage(this, i, candidateX));
                                 }
+                                if (i.template.GetComponent<CustomObjectGenerator>())
+                                    i.template.GetComponent<CustomObjectGenerator>().generatorStep(this, i, candidateX);
 
                                 objectGenerated = true;
 

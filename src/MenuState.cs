@@ -1,0 +1,9 @@
+public enum MenuState {
+	MAIN,
+	HERO,
+	WEAPON,
+	LEVEL_SELECT,
+	SHOP,
+	OPTIONS,
+	MODE
+}

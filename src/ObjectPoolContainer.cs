@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class ObjectPoolContainer : MonoBehaviour {
+	public ObjectPool pool = new ObjectPool();
+}
