@@ -17,7 +17,7 @@ static class GameplayScene
 		GameObject world = Make.Obj("GameWorld");
 		foreach (string n in new string[] { "Platforms", "Projectiles", "Hidden", "Enemies", "Smugi" })
 			Make.Obj(n, world.transform);
-		// What Boss_1/3/8 measure their sweeps by: out of everyone's way, as wide as the arena.
+		// PROJECTILE_BAR: Boss_1 and Boss_3 sweep across its width, Boss_8 needs its FullWidthBar; far below, out of everyone's way.
 		GameObject bar = Make.Obj("ProjectileBar", world.transform);
 		bar.tag = "PROJECTILE_BAR";
 		bar.transform.localPosition = new Vector3(0, -1000, 0);
@@ -44,6 +44,7 @@ static class GameplayScene
 		logic.AddComponent<PlayerInputHandler>();
 		gc.gameTemplates = templates.GetComponent<GameTemplates>();
 		gc.camera = cam.GetComponent<Camera>();
+		// Without a GameRequest (gameplay loaded first) GameControl plays these: the first level, the free weapon.
 		gc.requestLevelName = "level_1_underground";
 		gc.currentWeaponDescriptor = gc.gameTemplates.getWeaponDescriptor("Canon");
 		gc.mentionCoinIcon = Resources.Load<Sprite>("ui/coin");

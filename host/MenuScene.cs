@@ -135,7 +135,7 @@ static class MenuScene
 			bool gems = i < 3;
 			Make.Button(p, (gems ? "Gems" : "Coins") + n + "Button", n + (gems ? " gems $" : " coins $") + price, delegate
 			{
-				shop.setPrice(price);
+				// No store here: nothing pays, so setPrice (the payment's confirmation) is never called and a pack adds nothing.
 				if (gems)
 					shop.BuyGems(n);
 				else

@@ -230,6 +230,8 @@ static class Templates
 		EffectObjectRotation r = shield.AddComponent<EffectObjectRotation>();
 		r.rotateZ = r.randomDirection = true;
 		r.speed = 90;
+		GameObject shieldPickup = Pickup(t, "ShieldPickup");
+		shieldPickup.AddComponent<ShieldPowerup>().shieldEffectPrefab = shield;
 		GameObject all = Tpl(t, "AllInOnePickup", "POWERUP", 0.6f, 0.6f, true);
 		AllInOne a = all.AddComponent<AllInOne>();
 		a.orbDuration = 2;
@@ -238,6 +240,7 @@ static class Templates
 		a.magnetTemplate = Make.Obj("Magnet", all.transform).AddComponent<Magnet>();
 		a.OrbEffectPrefab = Tpl(t, "Orb", null, 0, 0, false);
 		a.OrbEffectPrefab.AddComponent<EffectObjectSwivel>();
+		a.OrbEffectPrefab.AddComponent<EffectObjectRotation>().rotateY = true;
 
 		GameObject jetpack = Pickup(t, "JetpackPickup");
 		jetpack.AddComponent<Jetpack>().jetpackDuration = 1.5f;
@@ -270,7 +273,7 @@ static class Templates
 			El(Pickup(t, "DoubleCoinsPickup").AddComponent<DoubleCoins>().gameObject, Kind.PowerUp, 1, 15, 0, null),
 			El(jetpack, Kind.PowerUp, 1, 15, 0, null),
 			El(Pickup(t, "MagnetPickup").AddComponent<Magnet>().gameObject, Kind.PowerUp, 1, 15, 0, null),
-			El(Pickup(t, "ShieldPickup").AddComponent<ShieldPowerup>().gameObject, Kind.PowerUp, 1, 15, 0, null),
+			El(shieldPickup, Kind.PowerUp, 1, 15, 0, null),
 			El(all, Kind.PowerUp, 1, 15, 0, null),
 			El(circle, Kind.Ksztalt, 2, 4, 0, null),
 			El(Circle("CoinRing", coinPool.gameObject, false), Kind.Ksztalt, 1, 4, 0, null),
@@ -278,7 +281,6 @@ static class Templates
 			El(shape, Kind.KsztaltBezOgraniczen, 2, 4, 0, null),
 			El(pair, Kind.KsztaltBezOgraniczen, 2, 4, 0, null),
 			El(pooled, Kind.KsztaltBezOgraniczen, 1, 4, 0, null) };
-		d.GeneratorElements[6].template.GetComponent<ShieldPowerup>().shieldEffectPrefab = shield;
 
 		MissionCollectNCoins coins = Mission(d, "coins15", "Collect 15 coins").AddComponent<MissionCollectNCoins>();
 		coins.targetNumber = 15;

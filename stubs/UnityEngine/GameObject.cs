@@ -36,7 +36,7 @@ namespace UnityEngine
 		public Transform transform { get { return transform_; } }
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return activeSelf_; } }
-		public bool activeInHierarchy { get { return !dead && activeSelf_ && (transform_.parent_ == null || transform_.parent_.go.activeInHierarchy); } }
+		public bool activeInHierarchy { get { return !dead && activeSelf_ && ((object)transform_.parent_ == null || transform_.parent_.go.activeInHierarchy); } }
 		public bool CompareTag(string t) { return tag == t; }
 
 		public void SetActive(bool value)
@@ -58,7 +58,7 @@ namespace UnityEngine
 			comps.Add(c);
 			Life.Register(c);
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null && activeInHierarchy) Life.Sync(mb, true);
+			if ((object)mb != null && activeInHierarchy) Life.Sync(mb, true);
 			return c;
 		}
 
@@ -113,7 +113,7 @@ namespace UnityEngine
 		public void BroadcastMessage(string methodName, object value) { Life.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, true); }
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options) { Life.Send(this, methodName, value, true, options, true); }
 
-		public static GameObject Find(string name) { Transform t = Transform.FindPath(null, name, false); return t != null ? t.go : null; }
+		public static GameObject Find(string name) { Transform t = Transform.FindPath(null, name, false); return (object)t != null ? t.go : null; }
 		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject FindGameObjectWithTag(string tag) { GameObject[] a = FindGameObjectsWithTag(tag); return a.Length > 0 ? a[0] : null; }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
@@ -135,7 +135,7 @@ namespace UnityEngine
 		[NonSerialized] internal GameObject go;
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go.transform_; } }
-		public override string name { get { return go != null ? go.name : _name; } set { if (go != null) go.name = value; } }
+		public override string name { get { return (object)go != null ? go.name : _name; } set { if ((object)go != null) go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public bool CompareTag(string t) { return go.tag == t; }
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
@@ -166,10 +166,10 @@ namespace UnityEngine
 				if (m_Enabled == value) return;
 				m_Enabled = value;
 				MonoBehaviour mb = this as MonoBehaviour;
-				if (mb != null && go != null && mb.awoken && go.activeInHierarchy) Life.Sync(mb, true);
+				if ((object)mb != null && (object)go != null && mb.awoken && go.activeInHierarchy) Life.Sync(mb, true);
 			}
 		}
-		public bool isActiveAndEnabled { get { return m_Enabled && go != null && go.activeInHierarchy; } }
+		public bool isActiveAndEnabled { get { return m_Enabled && (object)go != null && go.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour

@@ -78,7 +78,7 @@ namespace UnityEngine
 		internal static void Register(Component c)
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) { mb.cb = CallbacksFor(mb.GetType()); PlayerLoop.behaviours.Add(mb); }
+			if ((object)mb != null) { mb.cb = CallbacksFor(mb.GetType()); PlayerLoop.behaviours.Add(mb); }
 			else if (c is Collider2D) Physics2D.colliders.Add((Collider2D)c);
 			else if (c is Rigidbody2D) Physics2D.bodies.Add((Rigidbody2D)c);
 			else if (c is Camera) Camera.all.Add((Camera)c);
@@ -87,7 +87,7 @@ namespace UnityEngine
 		{
 			c.dead = true;
 			MonoBehaviour mb = c as MonoBehaviour;
-			if (mb != null) { PlayerLoop.behaviours.Remove(mb); Coroutine.StopAll(mb); }
+			if ((object)mb != null) { PlayerLoop.behaviours.Remove(mb); Coroutine.StopAll(mb); }
 			else if (c is Collider2D) Physics2D.colliders.Remove((Collider2D)c);
 			else if (c is Rigidbody2D) Physics2D.bodies.Remove((Rigidbody2D)c);
 			else if (c is Camera) Camera.all.Remove((Camera)c);
@@ -125,7 +125,7 @@ namespace UnityEngine
 			for (int i = 0; i < g.comps.Count; i++)
 			{
 				MonoBehaviour mb = g.comps[i] as MonoBehaviour;
-				if (mb != null) Sync(mb, g.activeInHierarchy);
+				if ((object)mb != null) Sync(mb, g.activeInHierarchy);
 			}
 			foreach (Transform c in g.transform_.children.ToArray()) Refresh(c.go);
 		}
@@ -141,7 +141,7 @@ namespace UnityEngine
 			for (int i = 0; i < g.comps.Count; i++)
 			{
 				MonoBehaviour mb = g.comps[i] as MonoBehaviour;
-				if (mb == null || mb.dead) continue;
+				if ((object)mb == null || mb.dead) continue;
 				MethodInfo[] ms = FindAll(mb.GetType(), name);
 				if (ms.Length == 0) continue;
 				got = true;
@@ -167,28 +167,28 @@ namespace UnityEngine
 			o.dying = true;
 			GameObject g = o as GameObject;
 			Component comp = o as Component;
-			if (g != null)
+			if ((object)g != null)
 			{
 				List<GameObject> all = new List<GameObject>();
 				Subtree(g, all);
 				foreach (GameObject x in all)
-					foreach (Component c in x.comps.ToArray()) { MonoBehaviour mb = c as MonoBehaviour; if (mb != null && mb.live) { mb.live = false; Call(mb, mb.cb.onDisable, null); } }
+					foreach (Component c in x.comps.ToArray()) { MonoBehaviour mb = c as MonoBehaviour; if ((object)mb != null && mb.live) { mb.live = false; Call(mb, mb.cb.onDisable, null); } }
 				foreach (GameObject x in all)
-					foreach (Component c in x.comps.ToArray()) { MonoBehaviour mb = c as MonoBehaviour; if (mb != null && mb.awoken && !mb.dead) Call(mb, mb.cb.onDestroy, null); }
+					foreach (Component c in x.comps.ToArray()) { MonoBehaviour mb = c as MonoBehaviour; if ((object)mb != null && mb.awoken && !mb.dead) Call(mb, mb.cb.onDestroy, null); }
 				Transform p = g.transform_.parent_;
-				if (p != null) p.children.Remove(g.transform_); else PlayerLoop.roots.Remove(g);
+				if ((object)p != null) p.children.Remove(g.transform_); else PlayerLoop.roots.Remove(g);
 				foreach (GameObject x in all)
 				{
 					x.dead = true;
 					foreach (Component c in x.comps) Unregister(c);
 				}
 			}
-			else if (comp != null)
+			else if ((object)comp != null)
 			{
 				if (comp is Transform) { o.dying = false; Debug.LogError("Destroying the transform component is not permitted."); return; }
 				MonoBehaviour mb = comp as MonoBehaviour;
-				if (mb != null && mb.live) { mb.live = false; Call(mb, mb.cb.onDisable, null); }
-				if (mb != null && mb.awoken) Call(mb, mb.cb.onDestroy, null);
+				if ((object)mb != null && mb.live) { mb.live = false; Call(mb, mb.cb.onDisable, null); }
+				if ((object)mb != null && mb.awoken) Call(mb, mb.cb.onDestroy, null);
 				comp.go.comps.Remove(comp);
 				Unregister(comp);
 			}

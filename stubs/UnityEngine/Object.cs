@@ -67,8 +67,8 @@ namespace UnityEngine
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject;
-			if (src == null && original is Component) src = ((Component)original).gameObject;
-			if (src == null)
+			if ((object)src == null && original is Component) src = ((Component)original).gameObject;
+			if ((object)src == null)
 			{
 				Object o = (Object)Activator.CreateInstance(original.GetType(), true);
 				Dictionary<object, object> m0 = new Dictionary<object, object>();
@@ -83,7 +83,7 @@ namespace UnityEngine
 			for (int i = 1; i < pairs.Count; i += 2) Life.Register(pairs[i]);
 			copy.name = src.name + "(Clone)";
 			Transform t = copy.transform;
-			if (parent != null) { t.parent_ = parent; parent.children.Add(t); }
+			if ((object)parent != null) { t.parent_ = parent; parent.children.Add(t); }
 			else PlayerLoop.roots.Add(copy);
 			if (placed) { t.position = pos; t.rotation = rot; }
 			Life.Refresh(copy);

@@ -33,7 +33,7 @@ namespace UnityEngine
 		public Rigidbody2D attachedRigidbody { get { return Body(); } }
 		internal Rigidbody2D Body()
 		{
-			for (Transform t = transform; t != null; t = t.parent_) { Rigidbody2D r = t.go.GetComponent<Rigidbody2D>(); if (r != null) return r; }
+			for (Transform t = transform; (object)t != null; t = t.parent_) { Rigidbody2D r = t.go.GetComponent<Rigidbody2D>(); if ((object)r != null) return r; }
 			return null;
 		}
 	}
@@ -84,7 +84,7 @@ namespace UnityEngine
 			gravity = new Vector2(0, -9.81f);
 		}
 
-		static bool Dynamic(Rigidbody2D b) { return b != null && !b.isKinematic; }
+		static bool Dynamic(Rigidbody2D b) { return (object)b != null && !b.isKinematic; }
 
 		internal static void Step(float dt)
 		{
@@ -106,7 +106,7 @@ namespace UnityEngine
 				c.wb = c.bounds;
 				c.slot = -1;
 				all.Add(c);
-				if (c.body != null) { c.slot = bodied.Count; bodied.Add(c); }
+				if ((object)c.body != null) { c.slot = bodied.Count; bodied.Add(c); }
 			}
 			HashSet<long> now = new HashSet<long>();
 			List<object[]> events = new List<object[]>();
@@ -125,7 +125,7 @@ namespace UnityEngine
 					now.Add(key);
 					bool enter = !contacts.Contains(key);
 					if (trigger) { if (enter) events.Add(new object[] { a, b, null }); continue; }
-					Vector2 rel = (b.body != null ? b.body.v : Vector2.zero) - a.body.v;
+					Vector2 rel = ((object)b.body != null ? b.body.v : Vector2.zero) - a.body.v;
 					if (px > 0 && py > 0) Separate(a, b, px, py, bodied);
 					if (enter) events.Add(new object[] { a, b, rel });
 				}
@@ -166,7 +166,7 @@ namespace UnityEngine
 		{
 			if (c.dead || !c.go.activeInHierarchy) return;
 			Life.SendTo(c.go, message, arg, true, false);
-			if (c.body != null && c.body.go != c.go && c.body.go.activeInHierarchy) Life.SendTo(c.body.go, message, arg, true, false);
+			if ((object)c.body != null && c.body.go != c.go && c.body.go.activeInHierarchy) Life.SendTo(c.body.go, message, arg, true, false);
 		}
 	}
 

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		[NonSerialized] internal static List<Camera> all = new List<Camera>();
+		internal static List<Camera> all = new List<Camera>();
 		public bool orthographic = true;
 		public float orthographicSize = 5;
 		public float aspect { get { return (float)Screen.width / Screen.height; } }

@@ -19,29 +19,29 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 		public Vector3 position
 		{
-			get { return parent_ == null ? lp : parent_.TransformPoint(lp); }
-			set { lp = parent_ == null ? value : parent_.InverseTransformPoint(value); }
+			get { return (object)parent_ == null ? lp : parent_.TransformPoint(lp); }
+			set { lp = (object)parent_ == null ? value : parent_.InverseTransformPoint(value); }
 		}
 		public Quaternion rotation
 		{
-			get { return parent_ == null ? lr : parent_.rotation * lr; }
-			set { lr = parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
+			get { return (object)parent_ == null ? lr : parent_.rotation * lr; }
+			set { lr = (object)parent_ == null ? value : Quaternion.Inverse(parent_.rotation) * value; }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return parent_ == null ? ls : Vector3.Scale(parent_.lossyScale, ls); } }
+		public Vector3 lossyScale { get { return (object)parent_ == null ? ls : Vector3.Scale(parent_.lossyScale, ls); } }
 		public Transform parent { get { return parent_; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.parent_ != null) t = t.parent_; return t; } }
+		public Transform root { get { Transform t = this; while ((object)t.parent_ != null) t = t.parent_; return t; } }
 		public int childCount { get { return children.Count; } }
 		public Transform GetChild(int index) { return children[index]; }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
 			Vector3 q = lp + lr * Vector3.Scale(ls, p);
-			return parent_ == null ? q : parent_.TransformPoint(q);
+			return (object)parent_ == null ? q : parent_.TransformPoint(q);
 		}
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
-			Vector3 q = parent_ == null ? p : parent_.InverseTransformPoint(p);
+			Vector3 q = (object)parent_ == null ? p : parent_.InverseTransformPoint(p);
 			q = Quaternion.Inverse(lr) * (q - lp);
 			return new Vector3(Div(q.x, ls.x), Div(q.y, ls.y), Div(q.z, ls.z));
 		}
@@ -52,16 +52,16 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (ReferenceEquals(p, parent_)) return;
-			for (Transform t = p; t != null; t = t.parent_) if (t == this) { Debug.LogError("Cannot make a transform its own ancestor."); return; }
+			for (Transform t = p; (object)t != null; t = t.parent_) if (t == this) { Debug.LogError("Cannot make a transform its own ancestor."); return; }
 			Vector3 wp = position, ws = lossyScale;
 			Quaternion wr = rotation;
-			if (parent_ != null) parent_.children.Remove(this); else PlayerLoop.roots.Remove(go);
+			if ((object)parent_ != null) parent_.children.Remove(this); else PlayerLoop.roots.Remove(go);
 			parent_ = p;
-			if (p != null) p.children.Add(this); else PlayerLoop.roots.Add(go);
+			if ((object)p != null) p.children.Add(this); else PlayerLoop.roots.Add(go);
 			if (worldPositionStays)
 			{
 				position = wp; rotation = wr;
-				Vector3 s = p == null ? Vector3.one : p.lossyScale;
+				Vector3 s = (object)p == null ? Vector3.one : p.lossyScale;
 				ls = new Vector3(Div(ws.x, s.x), Div(ws.y, s.y), Div(ws.z, s.z));
 			}
 			Life.Refresh(go);
@@ -82,7 +82,7 @@ namespace UnityEngine
 			RectTransform r = new RectTransform();
 			r.go = go; r.lp = lp; r.lr = lr; r.ls = ls; r.parent_ = parent_; r.children = children;
 			foreach (Transform c in children) c.parent_ = r;
-			if (parent_ != null) parent_.children[parent_.children.IndexOf(this)] = r;
+			if ((object)parent_ != null) parent_.children[parent_.children.IndexOf(this)] = r;
 			go.comps[go.comps.IndexOf(this)] = r;
 			go.transform_ = r;
 			dead = true;
@@ -98,15 +98,15 @@ namespace UnityEngine
 					if (g.name == parts[1] && (inactive || g.activeSelf_) && !g.dead)
 					{
 						Transform r = Walk(g.transform_, parts, 2, inactive);
-						if (r != null) return r;
+						if ((object)r != null) return r;
 					}
 				return null;
 			}
-			if (start != null) return Walk(start, parts, 0, inactive);
+			if ((object)start != null) return Walk(start, parts, 0, inactive);
 			foreach (GameObject g in PlayerLoop.roots.ToArray())
 			{
 				Transform r = Search(g.transform_, parts);
-				if (r != null) return r;
+				if ((object)r != null) return r;
 			}
 			return null;
 		}
@@ -118,15 +118,15 @@ namespace UnityEngine
 				if (c.go.name == parts[i] && (inactive || c.go.activeSelf_))
 				{
 					Transform r = Walk(c, parts, i + 1, inactive);
-					if (r != null) return r;
+					if ((object)r != null) return r;
 				}
 			return null;
 		}
 		static Transform Search(Transform t, string[] parts)
 		{
 			if (!t.go.activeSelf_ || t.go.dead) return null;
-			if (t.go.name == parts[0]) { Transform r = Walk(t, parts, 1, false); if (r != null) return r; }
-			foreach (Transform c in t.children) { Transform r = Search(c, parts); if (r != null) return r; }
+			if (t.go.name == parts[0]) { Transform r = Walk(t, parts, 1, false); if ((object)r != null) return r; }
+			foreach (Transform c in t.children) { Transform r = Search(c, parts); if ((object)r != null) return r; }
 			return null;
 		}
 	}
