@@ -38,6 +38,16 @@ public class MenuTests : GameTest
 	}
 
 	[Fact]
+	public void CarouselOfThreeKeepsTheChosenItemCentredAndShowsTheFirstTwoSlotsRight()
+	{
+		Click("HeroButton");
+		Browse("RightButton");
+		float boy = Item("HeroPanel", "Boy").localPosition.x, ninja = Item("HeroPanel", "Ninja").localPosition.x, man = Item("HeroPanel", "Man").localPosition.x;
+		Assert.True(Math.Abs(ninja) < Math.Abs(man));
+		Assert.True(boy > man);
+	}
+
+	[Fact]
 	public void WeaponCarouselMovesStatBarsAndEquipsAnOwnedWeapon()
 	{
 		CoinShop.unlockWeapon("Laser");
@@ -333,11 +343,16 @@ public class MenuTests : GameTest
 
 	static bool Locked(string panel, string caption)
 	{
+		return Item(panel, caption).Find("Padlock").gameObject.activeSelf;
+	}
+
+	static Transform Item(string panel, string caption)
+	{
 		foreach (Transform item in GameObject.Find("Canvas/Menu/" + panel).transform)
 		{
 			Transform c = item.Find("Name") ?? item.Find("Description");
 			if (item.name.EndsWith("(Clone)") && c != null && c.GetComponent<Text>().text == caption)
-				return item.Find("Padlock").gameObject.activeSelf;
+				return item;
 		}
 		throw new Exception(caption + " not in " + panel);
 	}
