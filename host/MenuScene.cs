@@ -188,21 +188,30 @@ static class MenuScene
 	{
 		GameObject go = Make.Obj("SoundManager");
 		CarrotSoundManager sm = go.AddComponent<CarrotSoundManager>();
-		Make.Comp<AudioSource>(Make.Path(go.transform, "Menu/Track1"));
-		Make.Comp<AudioSource>(Make.Path(go.transform, "Gameplay/Track2"));
-		sm.GameplayTracks = Sources(go.transform, "GameplayTracks", 4);
-		sm.sfx = Sources(go.transform, "Sfx", 30);
+		Source(go.transform, "Menu/Track1", true);
+		Source(go.transform, "Gameplay/Track2", true);
+		sm.GameplayTracks = Sources(go.transform, "GameplayTracks", 4, true);
+		sm.sfx = Sources(go.transform, "Sfx", 30, false);
 		sm.music = new AudioSource[0];
 		go.AddComponent<Reporter>();
 		go.AddComponent<ReporterGUI>();
 		return go;
 	}
 
-	static AudioSource[] Sources(Transform parent, string name, int count)
+	static AudioSource[] Sources(Transform parent, string name, int count, bool loop)
 	{
 		AudioSource[] a = new AudioSource[count];
 		for (int i = 0; i < count; i++)
-			a[i] = Make.Comp<AudioSource>(Make.Path(parent, name + "/" + i));
+			a[i] = Source(parent, name + "/" + i, loop);
+		return a;
+	}
+
+	// Missing sound is a blank placeholder: a silent one-second clip.
+	static AudioSource Source(Transform parent, string path, bool loop)
+	{
+		AudioSource a = Make.Comp<AudioSource>(Make.Path(parent, path));
+		a.clip = AudioClip.Create(path, 44100, 1, 44100, false);
+		a.loop = loop;
 		return a;
 	}
 
