@@ -216,7 +216,8 @@ static class Templates
 		bouncy.AddComponent<BouncingPlatform>();
 		bouncy.AddComponent<PlatformMovementBehaviour>().movementRange = 0.3f;
 
-		GameObject enemy = Tpl(t, "Enemy", null, 0.8f, 0.8f, true);
+		// Tall enough that a player falling onto it counts as a stomp (the player's z is -1, the enemy's 0).
+		GameObject enemy = Tpl(t, "Enemy", null, 0.8f, 1.6f, true);
 		Make.Obj("Scope", enemy.transform).transform.localPosition = new Vector3(0, -0.5f, 0);
 		Pool(enemy, enemyShot);
 		EnemyBehaviour e = enemy.AddComponent<EnemyBehaviour>();
