@@ -264,6 +264,10 @@ public class GameplayTests : GameTest
 		Do("click CampaignButton");
 		Wait(6.5f);
 		Assert.True(Until(() => GameControl.Instance.progressPercent >= 0.43f, 0.5f));
+		int before = CarrotPrefs.PointsAmount;
+		Assert.True(PlayUntil(() => GameControl.isLevelComplete, 30));
+		// Only the climbed half is banked: from the start height 35 to the top 80.
+		Assert.InRange(CarrotPrefs.PointsAmount - before, 400, 600);
 	}
 
 	[Fact]
