@@ -50,6 +50,8 @@ static class Templates
 			else if (i % 3 == 1)
 				d.introControler = Make.Obj("Intro", d.transform).AddComponent<SpaceIntroOutro>();
 			Mission(d, "boss", "Defeat the boss").AddComponent<MissionKillBoss>();
+			if (i == 0)
+				Mission(d, "enemy1", "Destroy an enemy").AddComponent<MissionDestroyNEnemies>().targetNumber = 1;
 			if (i == 1)
 				Mission(d, "coins5", "Collect 5 coins").AddComponent<MissionCollectNCoins>().targetNumber = 5;
 			Boss(d, bosses[i]);

@@ -46,6 +46,7 @@ public class GameplayEndTests : GameTest
 			Assert.Contains("Title: " + b[2] + " Completed", end);
 			Assert.DoesNotContain("BossHP", end);
 			Assert.True(GameControl.isLevelComplete);
+			Assert.Equal(0x1b, PlayerPrefs.GetInt("mission_" + b[0] + "_boss"));
 			Assert.All(Find<Reporter>("SoundManager").logs.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")),
 				l => Assert.Equal("Error: BroadcastMessage OnFinishGame has no receiver!", l));
 		}

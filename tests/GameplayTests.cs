@@ -153,6 +153,7 @@ public class GameplayTests : GameTest
 		Assert.Equal(coins + 6, gc.coinsAmount);
 		Assert.Equal(60, CarrotPrefs.PointsAmount);
 		Assert.Equal(kills + 1, EndGamePanelScript.getKilledEnemy());
+		Assert.Equal(0x1b, PlayerPrefs.GetInt("mission_level_2_underground2_enemy1"));
 	}
 
 	[Fact]
