@@ -44,16 +44,16 @@ namespace UnityEngine
 			{
 				Time.ft += Time.fixedDeltaTime;
 				Time.inFixed = true;
-				foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.cb.fixedUpdate != null && mb.live && mb.started && !mb.dead) Life.Call(mb, mb.cb.fixedUpdate, null);
+				CallAll(c => c.fixedUpdate);
 				Physics2D.Step(Time.fixedDeltaTime);
 				Coroutine.Resume(Coroutine.Fixed);
 				Time.inFixed = false;
 			}
 			RunStarts();
-			foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.cb.update != null && mb.live && mb.started && !mb.dead) Life.Call(mb, mb.cb.update, null);
+			CallAll(c => c.update);
 			Coroutine.Resume(Coroutine.NextFrame);
 			DG.Tweening.DOTween.Step(Time.dt, Time.udt);
-			foreach (MonoBehaviour mb in behaviours.ToArray()) if (mb.cb.lateUpdate != null && mb.live && mb.started && !mb.dead) Life.Call(mb, mb.cb.lateUpdate, null);
+			CallAll(c => c.lateUpdate);
 			Coroutine.Resume(Coroutine.EndOfFrame);
 			while (destroyQueue.Count > 0)
 			{
@@ -70,6 +70,13 @@ namespace UnityEngine
 				scenes[n]();
 			}
 			Input.EndFrame();
+		}
+
+		// One callback of every started, live behaviour.
+		static void CallAll(Func<Life.Callbacks, System.Reflection.MethodInfo> pick)
+		{
+			foreach (MonoBehaviour mb in behaviours.ToArray())
+				if (pick(mb.cb) != null && mb.live && mb.started && !mb.dead) Life.Call(mb, pick(mb.cb), null);
 		}
 
 		static void RunStarts()
