@@ -32,7 +32,8 @@ public class CustomObjectGenerator : MonoBehaviour {
 			//no pool used - pass to children directly
 			GameObject o = Instantiate(gameObject, Vector3.zero, Quaternion.identity) as GameObject;
 			o.transform.localPosition  = new Vector3(candidateX, gen.currentY, 0);
-			foreach (Transform child in o.transform) {
+			while (o.transform.childCount > 0) {
+				Transform child = o.transform.GetChild(0);
 				child.SetParent(GameControl.Instance.GameWorld_Platforms.transform, true);
 				child.gameObject.SetActive(true);
 			}

@@ -546,11 +546,11 @@ public class GameControl:MonoBehaviour
 			}
 		}
 		
-        if(wysokosc<playerInstance.transform.localPosition.y)
+        if(wysokosc<playerInstance.transform.localPosition.y && !isLevelComplete)
         {
             wysokosc = playerInstance.transform.localPosition.y;
             // Height points equal the best height times ten, rounded up. Height 12.34 gives 124.
-            // They only change when a new best height is reached.
+            // They only change when a new best height is reached, and not after the level is complete.
             punktyZaWysokosc = Mathf.CeilToInt(playerInstance.transform.localPosition.y*10);
         }
         // The display shows 0 until height points pass 50.

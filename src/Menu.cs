@@ -1344,6 +1344,7 @@ public class Menu : MonoBehaviour
 
     public void backShopPanel()
     {
+        this.menuState = MenuState.MAIN;
         StopCoroutine(shopTimer());
         ShopMenu.SetActive(false);
     }
@@ -1487,7 +1488,7 @@ public class Menu : MonoBehaviour
     }
     public void shopButton()
     {
-
+        this.menuState = MenuState.SHOP;
         StartCoroutine(shopTimer());
         ShopMenu.SetActive(true);
     }

@@ -72,7 +72,7 @@ public class GameplayTests : GameTest
 	[Fact]
 	public void WorldGenerationPlacesEveryElementTypeReusesPooledObjectsAndCleansBelowTheGarbageBar()
 	{
-		HashSet<string> kinds = new HashSet<string>();
+		HashSet<string> kinds = new HashSet<string>(), names = new HashSet<string>();
 		Dictionary<GameObject, float> firstY = new Dictionary<GameObject, float>();
 		bool reused = false;
 		Begin();
@@ -88,6 +88,7 @@ public class GameplayTests : GameTest
 						continue;
 					Assert.True(t.position.y > bar - 1.5f, go.name + " below the garbage bar");
 					kinds.UnionWith(Kinds(go));
+					names.Add(go.name);
 					float y;
 					if (!go.GetComponent<PlatformBehaviour>())
 						continue;
@@ -98,7 +99,7 @@ public class GameplayTests : GameTest
 				}
 			}));
 			// One run places every type nearly always; a few runs make it certain.
-			if (kinds.Count == 6 || run == 4)
+			if (kinds.Count == 6 && names.Contains("Left") || run == 4)
 				break;
 			Wait(2);
 			Do("click RestartButton");
@@ -106,6 +107,8 @@ public class GameplayTests : GameTest
 		}
 		Assert.Equal(new[] { "Enemy", "Ksztalt", "KsztaltBezOgraniczen", "ObiektStatyczny", "PowerUp", "VerticalPlatform" }, kinds.OrderBy(k => k, StringComparer.Ordinal));
 		Assert.True(reused);
+		// Every child of a copied element is placed: the pair's two platforms and its coin.
+		Assert.Superset(new HashSet<string> { "Left", "Right", "Coin" }, names);
 	}
 
 	[Fact]
@@ -281,9 +284,11 @@ public class GameplayTests : GameTest
 		Assert.Contains("Height: 100%", screen);
 		Assert.Contains("\nCoins: " + CarrotPrefs.CoinsAmount + "\n", screen);
 		Assert.Contains("\nPoints: " + CarrotPrefs.PointsAmount + "\n", screen);
-		Assert.True(CarrotPrefs.PointsAmount >= 800);
+		int points = CarrotPrefs.PointsAmount;
+		Assert.True(points >= 800);
 		Do("click MenuButton");
 		Wait(0.2f);
+		Assert.Equal(points, CarrotPrefs.PointsAmount);
 		Assert.Equal("Menu", SceneManager.GetActiveScene().name);
 		Assert.True(CarrotPrefs.GetIsFinished("level_1_underground"));
 		Assert.InRange(CarrotPrefs.LastScore, 80, 90);

@@ -285,6 +285,10 @@ public class MenuTests : GameTest
 	[Fact]
 	public void BackKeyReturnsToMainMenuThenQuits()
 	{
+		Click("ShopButton");
+		Assert.DoesNotContain("CloseShopButton", Do("key Escape"));
+		Assert.Contains("ShopButton", Host.Screen());
+		Assert.False(Application.isQuitRequested);
 		Click("HeroButton");
 		Assert.DoesNotContain("HeroTab", Do("key Escape"));
 		Assert.False(Application.isQuitRequested);
