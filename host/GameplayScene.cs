@@ -69,7 +69,7 @@ static class GameplayScene
 		gc.controlScreen = Make.Obj("ControlScreen", c);
 		Make.Button(gc.controlScreen.transform, "FireButton", "Fire", gc.external_fireRequest);
 		gc.jumpButton = Make.Button(gc.controlScreen.transform, "JumpButton", "Jump", gc.buttonJump).gameObject;
-		Make.Button(Make.Obj("Control", c, false).transform, "TapButton", "Tap to jump", gc.playerJumpOnTap);
+		Make.Button(Make.Obj("Control", c).transform, "TapButton", "Tap to jump", gc.playerJumpOnTap);
 		gc.pauseButton = Make.Button(c, "PauseButton", "Pause", gc.msg_GamePause).gameObject;
 
 		// A UI graphic turns the Transform into a RectTransform, so the transform is read after adding it.

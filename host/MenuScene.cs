@@ -80,6 +80,7 @@ static class MenuScene
 		m.skinCoin = Make.Text(m.skinPanelCen.transform, "PriceCoins", "");
 		m.skinGem = Make.Text(m.skinPanelCen.transform, "PriceGems", "");
 		m.skinGetText = Make.Text(p, "SkinVideo", "Watch a video to get this hero").gameObject;
+		m.skinGetText.SetActive(false);
 		m.skinTemplate = Item(p, "Skin", "Name");
 
 		m.WeaponPanel = Carousel(t, "WeaponPanel", "WeaponSwipeControl", out m.weaponSwipeCtrl);
@@ -152,7 +153,7 @@ static class MenuScene
 		m.Music = Switch(p, "MusicToggle", "Music", CarrotPrefs.isMusic, delegate { m.MusicOn(); });
 		m.Sfx = Switch(p, "SfxToggle", "Sfx", CarrotPrefs.isSfx, delegate { m.SfxOn(); });
 		m.controlsToggle = Make.Toggle(p, "ControlsToggle", null).gameObject;
-		Make.Button(p, "ControlsToggle", "Buttons instead of tilt", m.SwitchControls);
+		Make.Button(p, "ControlsButton", "Buttons instead of tilt", m.SwitchControls);
 		GameObject mode = Make.Path(p, "ControlMode");
 		ControlModeSettings cms = mode.AddComponent<ControlModeSettings>();
 		cms.colorOn = Color.white;

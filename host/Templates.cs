@@ -50,8 +50,6 @@ static class Templates
 			else if (i % 3 == 1)
 				d.introControler = Make.Obj("Intro", d.transform).AddComponent<SpaceIntroOutro>();
 			Mission(d, "boss", "Defeat the boss").AddComponent<MissionKillBoss>();
-			if (i == 0)
-				Mission(d, "enemy1", "Destroy an enemy").AddComponent<MissionDestroyNEnemies>().targetNumber = 1;
 			if (i == 1)
 				Mission(d, "coins5", "Collect 5 coins").AddComponent<MissionCollectNCoins>().targetNumber = 5;
 			Boss(d, bosses[i]);
@@ -108,7 +106,7 @@ static class Templates
 
 	static GameObject Effect(string name, bool spin)
 	{
-		GameObject e = Tpl(parts, name, null, 0, 0, false);
+		GameObject e = Tpl(parts, name, null, 0.3f, 0.3f, true);
 		e.AddComponent<ParticleSystem>();
 		e.AddComponent<ParticlePauseHandler>();
 		e.AddComponent<ProjectileFragmentController>().movementSpeed = 2;
@@ -346,10 +344,7 @@ static class Templates
 				break;
 			case "Satelite":
 				Child(b, "Shield");
-				GameObject beam = Beam(b);
-				beam.tag = "ENEMY_PROJECTILE";
-				Make.Comp<BoxCollider2D>(beam).isTrigger = true;
-				Child(beam, "wyladowania");
+				Child(Beam(b), "wyladowania");
 				Child(b, "kulki").SetActive(false);
 				break;
 		}
@@ -357,11 +352,13 @@ static class Templates
 		level.bossController = bc;
 	}
 
-	// A laser: an inactive sprite with a one-unit rect that the boss stretches.
+	// A laser: an inactive sprite with a one-unit rect that the boss stretches, and a trigger that hurts the player.
 	static GameObject Beam(GameObject owner)
 	{
 		GameObject beam = Child(owner, "Projectile");
+		beam.tag = "ENEMY_PROJECTILE";
 		Make.Comp<RectTransform>(beam).sizeDelta = new Vector2(0.3f, 1);
+		Make.Comp<BoxCollider2D>(beam).isTrigger = true;
 		beam.SetActive(false);
 		return beam;
 	}

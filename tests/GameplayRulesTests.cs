@@ -33,6 +33,21 @@ public class GameplayRulesTests : GameTest
 	}
 
 	[Fact]
+	public void AnEnemyKilledByShotsFinishesTheDestroyMissionOnItsLastHit()
+	{
+		GameControl gc = Load("level_1_underground");
+		GameObject enemy = Object.Instantiate(gc.gameTemplates.transform.Find("Levels/level_1_underground/Elements/Enemy").gameObject);
+		enemy.SetActive(true);
+		// A bullet that reaches an enemy sends it OnDamageDealt.
+		for (int hp = enemy.GetComponent<EnemyBehaviour>().HP; hp > 0; hp -= gc.currentWeaponDescriptor.weaponDamage)
+		{
+			Assert.NotEqual(Finished, PlayerPrefs.GetInt("mission_level_1_underground_enemy1"));
+			enemy.SendMessage("OnDamageDealt");
+		}
+		Assert.Equal(Finished, PlayerPrefs.GetInt("mission_level_1_underground_enemy1"));
+	}
+
+	[Fact]
 	public void AFreshCountIgnoresSavedProgressAndTheLevelEndSavesIt()
 	{
 		PlayerPrefs.SetInt("mission_level_3_city_coins5_pint", 4);

@@ -48,7 +48,6 @@ public class GameplayTests : GameTest
 		Assert.Contains("Progress: " + Mathf.Round(top / 40 * 100) + " %", screen);
 		Assert.Contains("Points: " + Mathf.CeilToInt(top * 10), screen);
 
-		gc.SendMessage("msg_useTapControl");
 		Do("click TapButton");
 		Assert.True(Until(() => gc.GameWorld_Platforms.GetComponentsInChildren<PlatformBehaviour>().Any(b => !b.GetComponent<Collider2D>().isTrigger), 3));
 		Do("click JumpButton");
@@ -74,7 +73,8 @@ public class GameplayTests : GameTest
 	{
 		HashSet<string> kinds = new HashSet<string>(), names = new HashSet<string>();
 		Dictionary<GameObject, float> firstY = new Dictionary<GameObject, float>();
-		bool reused = false;
+		HashSet<GameObject> retiredEffects = new HashSet<GameObject>();
+		bool reused = false, effectsReused = false;
 		Begin();
 		for (int run = 1; ; run++)
 		{
@@ -84,6 +84,11 @@ public class GameplayTests : GameTest
 				foreach (Transform t in GameControl.Instance.GameWorld_Platforms.transform)
 				{
 					GameObject go = t.gameObject;
+					// An effect under the platforms that is inactive was retired by the bar; active again, its pool handed it out again.
+					if (go.GetComponent<ParticleSystem>() && !go.activeSelf)
+						retiredEffects.Add(go);
+					else if (retiredEffects.Contains(go))
+						effectsReused = true;
 					if (!go.activeSelf || !go.GetComponent<Collider2D>())
 						continue;
 					Assert.True(t.position.y > bar - 1.5f, go.name + " below the garbage bar");
@@ -107,6 +112,7 @@ public class GameplayTests : GameTest
 		}
 		Assert.Equal(new[] { "Enemy", "Ksztalt", "KsztaltBezOgraniczen", "ObiektStatyczny", "PowerUp", "VerticalPlatform" }, kinds.OrderBy(k => k, StringComparer.Ordinal));
 		Assert.True(reused);
+		Assert.True(effectsReused);
 		// Every child of a copied element is placed: the pair's two platforms and its coin.
 		Assert.Superset(new HashSet<string> { "Left", "Right", "Coin" }, names);
 	}
@@ -156,7 +162,6 @@ public class GameplayTests : GameTest
 		Assert.Equal(coins + 6, gc.coinsAmount);
 		Assert.Equal(60, CarrotPrefs.PointsAmount);
 		Assert.Equal(kills + 1, EndGamePanelScript.getKilledEnemy());
-		Assert.Equal(0x1b, PlayerPrefs.GetInt("mission_level_2_underground2_enemy1"));
 	}
 
 	[Fact]
@@ -165,7 +170,6 @@ public class GameplayTests : GameTest
 		// The second level has no powerups of its own; the player stands on a platform (tap control) to stay below its top.
 		GameControl gc = Begin(1);
 		MyPlayer p = gc.myPlayer;
-		gc.SendMessage("msg_useTapControl");
 		Do("click TapButton");
 		Assert.True(Until(() => Math.Abs(Body().velocity.y) < 0.01f, 3));
 		int hp = p._HP;

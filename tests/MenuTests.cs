@@ -167,10 +167,10 @@ public class MenuTests : GameTest
 	[Fact]
 	public void OptionsTogglesPersistControlModeSwitchesAndSecretSequenceUnlocksAll()
 	{
-		Click("OptionsButton");
+		Assert.DoesNotContain("SkinVideo", Click("OptionsButton"));
 		Assert.DoesNotContain("Music: on", Click("MusicToggle"));
 		Assert.DoesNotContain("Sfx: on", Click("SfxToggle"));
-		Click("ControlsToggle");
+		Click("ControlsButton");
 		Assert.True(CarrotPrefs.ControlsSwitched);
 		Click("TiltButton");
 		Assert.False(CarrotPrefs.ControlsSwitched);

@@ -26,14 +26,14 @@ namespace AudienceNetwork.Utility
 		void prepare();
 	}
 
-	// The Android bridge asks the device for its screen; there is no device, so it answers with the player's screen.
+	// The Android bridge asks the device for its screen and density; there is no device, so it answers with the player's screen and a density of 1.
 	public class AdUtilityBridgeAndroid : IAdUtilityBridge
 	{
 		public double deviceWidth() { return UnityEngine.Screen.width; }
 		public double deviceHeight() { return UnityEngine.Screen.height; }
-		public double width() { return deviceWidth() / convert(1); }
-		public double height() { return deviceHeight() / convert(1); }
-		public double convert(double deviceSize) { return 1.0; }
+		public double width() { return convert(deviceWidth()); }
+		public double height() { return convert(deviceHeight()); }
+		public double convert(double deviceSize) { return deviceSize; }
 		public void prepare() { }
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine
 	// Life cycle, callbacks and messages found by name, destruction.
 	static class Life
 	{
-		internal class Callbacks { public MethodInfo awake, onEnable, start, update, fixedUpdate, lateUpdate, onDisable, onDestroy; }
+		internal class Callbacks { public MethodInfo awake, onEnable, start, update, fixedUpdate, lateUpdate, onGUI, onDisable, onDestroy; }
 		static Dictionary<Type, Callbacks> cbs = new Dictionary<Type, Callbacks>();
 		static Dictionary<Type, Dictionary<string, MethodInfo[]>> methods = new Dictionary<Type, Dictionary<string, MethodInfo[]>>();
 		static Dictionary<Type, List<Type>> required = new Dictionary<Type, List<Type>>();
@@ -50,7 +50,7 @@ namespace UnityEngine
 			Callbacks c;
 			if (cbs.TryGetValue(t, out c)) return c;
 			c = new Callbacks { awake = Find(t, "Awake"), onEnable = Find(t, "OnEnable"), start = Find(t, "Start"), update = Find(t, "Update"),
-				fixedUpdate = Find(t, "FixedUpdate"), lateUpdate = Find(t, "LateUpdate"), onDisable = Find(t, "OnDisable"), onDestroy = Find(t, "OnDestroy") };
+				fixedUpdate = Find(t, "FixedUpdate"), lateUpdate = Find(t, "LateUpdate"), onGUI = Find(t, "OnGUI"), onDisable = Find(t, "OnDisable"), onDestroy = Find(t, "OnDestroy") };
 			return cbs[t] = c;
 		}
 

@@ -54,6 +54,7 @@ namespace UnityEngine
 			Coroutine.Resume(Coroutine.NextFrame);
 			DG.Tweening.DOTween.Step(Time.dt, Time.udt);
 			CallAll(c => c.lateUpdate);
+			CallAll(c => c.onGUI);
 			Coroutine.Resume(Coroutine.EndOfFrame);
 			while (destroyQueue.Count > 0)
 			{

@@ -121,7 +121,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		[NonSerialized] bool playing, paused;
+		// Plays from the start, as Unity's play on awake.
+		[NonSerialized] bool playing = true, paused;
 		public bool isPlaying { get { return playing && !paused; } }
 		public bool isPaused { get { return paused; } }
 		public void Play() { playing = true; paused = false; }
