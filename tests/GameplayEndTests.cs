@@ -38,7 +38,15 @@ public class GameplayEndTests : GameTest
 			bool hpShown = false;
 			for (int i = 0; boss._HP > 0; i++)
 			{
-				Assert.True(i < 400, b[1] + " not defeated");
+				Assert.True(i < 1000, b[1] + " not defeated");
+				// One shot in flight at a time, so that each hit shows its HP, and none while the boss cannot be hurt
+				// (Boss_2's slow-motion fight keeps it high up and invincible for up to 40 s).
+				if (boss.isInvincible || GameControl.Instance.GameWorld_Projectiles.GetComponentsInChildren<SimpleProjectileController>().Any(c => c.isPlayerProjectile))
+				{
+					Shield();
+					Wait(0.1f);
+					continue;
+				}
 				hpShown |= Shoot(boss).Contains("BossHP: Boss - " + boss._HP * 25 + "%") && boss._HP < 4;
 			}
 			Assert.True(hpShown, b[1] + ": HP not shown");
