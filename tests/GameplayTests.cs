@@ -287,8 +287,8 @@ public class GameplayTests : GameTest
 		Assert.Contains("Title: Underground Completed", screen);
 		Assert.Contains("Height: 100%", screen);
 		Assert.Contains("\nCoins: " + CarrotPrefs.CoinsAmount + "\n", screen);
-		Assert.Contains("\nPoints: " + CarrotPrefs.PointsAmount + "\n", screen);
 		int points = CarrotPrefs.PointsAmount;
+		Assert.Contains("\nPoints: " + points + "\n", screen);
 		Assert.True(points >= 800);
 		Do("click MenuButton");
 		Wait(0.2f);
