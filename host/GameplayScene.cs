@@ -17,20 +17,21 @@ static class GameplayScene
 		GameObject world = Make.Obj("GameWorld");
 		foreach (string n in new string[] { "Platforms", "Projectiles", "Hidden", "Enemies", "Smugi" })
 			Make.Obj(n, world.transform);
-		// PROJECTILE_BAR: Boss_1 and Boss_3 sweep across its width, Boss_8 needs its FullWidthBar; far below, out of everyone's way.
-		GameObject bar = Make.Obj("ProjectileBar", world.transform);
-		bar.tag = "PROJECTILE_BAR";
-		bar.transform.localPosition = new Vector3(0, -1000, 0);
-		BoxCollider2D box = bar.AddComponent<BoxCollider2D>();
-		box.size = new Vector2(6, 0.2f);
-		box.isTrigger = true;
-		Make.Obj("FullWidthBar", bar.transform);
-
 		GameObject cam = Make.Obj("Main Camera");
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 0, -10);
 		cam.AddComponent<Camera>().orthographic = true;
 		cam.AddComponent<GameCamera>().aspectRatioMod = 2.8125f;
+
+		// PROJECTILE_BAR: Boss_1 and Boss_3 sweep across its width, Boss_8's beams reach down to its FullWidthBar;
+		// it moves with the camera, just below the view (10 units high) and above the garbage bar; its collider only gives the width.
+		GameObject bar = Make.Obj("ProjectileBar", cam.transform);
+		bar.tag = "PROJECTILE_BAR";
+		bar.transform.localPosition = new Vector3(0, -5.5f, 10);
+		BoxCollider2D box = bar.AddComponent<BoxCollider2D>();
+		box.size = new Vector2(6, 0.2f);
+		box.enabled = false;
+		Make.Obj("FullWidthBar", bar.transform);
 
 		GameObject canvas = Make.Obj("UICanvas");
 		canvas.AddComponent<Canvas>();

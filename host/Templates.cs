@@ -327,7 +327,10 @@ static class Templates
 				{
 					GameObject gun = Child(b, n);
 					Child(gun, "kulki").SetActive(false);
-					Beam(gun);
+					// Boss_8 scales its beams without moving them: each hangs from its cannon, pivoted at the top.
+					GameObject beam = Beam(gun);
+					beam.GetComponent<RectTransform>().pivot = new Vector2(0.5f, 1);
+					beam.GetComponent<BoxCollider2D>().offset = new Vector2(0, -0.5f);
 				}
 				break;
 			case "Boss_9":

@@ -188,6 +188,9 @@ public class Boss_8 : Enemy_Base {
 				
 				facingRight = !facingRight;
 			}
+			
+			if (shouldShoot)
+				yield return StartCoroutine (shoot ());
 		}
 		
 		// Much shorter pause than the default in action_moveStartPos so the firing sweeps follow

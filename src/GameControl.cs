@@ -916,9 +916,9 @@ public class GameControl:MonoBehaviour
 			CarrotPrefs.newLevelUnlocked=true;
 		}
 		Loading.SetActive(true);
-		// Height points are banked again here. After a completed level they were already zeroed,
-		// so only the start offset applies.
-		setPointsAmount(punktyZaWysokosc-wysokoscStartu*10);
+		// Height points are banked here, unless the completed level has banked them already.
+		if(!isLevelComplete)
+			setPointsAmount(punktyZaWysokosc-wysokoscStartu*10);
         //Zapis wysokosci przyrostowo mnozone przez numerek poziomu. odnosnie glupiego algorytmu nizej
         CarrotPrefs.LastScore=(int) (wysokosc * (1+0.3*(currentLevelDescriptor.LevelNumber-1)));
 		

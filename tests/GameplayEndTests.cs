@@ -61,6 +61,34 @@ public class GameplayEndTests : GameTest
 	}
 
 	[Fact]
+	public void Boss8BeamsHangFromTheirCannonsDownPastThePlayerAndHurtIt()
+	{
+		Play("level_7_factory", false);
+		Enemy_Base boss = ReachBoss();
+		Transform beam = null;
+		for (float t = 0; beam == null || beam.localScale.y <= 1; t += 0.05f)
+		{
+			Assert.True(t < 60, "no beam lit");
+			Shield();
+			Wait(0.05f);
+			beam = boss.GetComponentsInChildren<Transform>().FirstOrDefault(x => x.name == "Projectile");
+		}
+		// From its cannon down past the bottom of the view, wherever the player is in it.
+		Bounds b = beam.GetComponent<Collider2D>().bounds;
+		Assert.Equal(beam.parent.position.y, b.max.y, 2);
+		Assert.True(b.min.y < Camera.main.transform.position.y - 5, b.min + " " + Camera.main.transform.position);
+
+		Transform player = Player().transform;
+		player.position = new Vector3(b.center.x + 2, b.center.y, player.position.z);
+		GameControl.Instance.purgePlayerPowerups();
+		Wait(0.04f);
+		int hp = Player().GetComponent<MyPlayer>()._HP;
+		player.position = new Vector3(beam.position.x, b.center.y, player.position.z);
+		Wait(0.04f);
+		Assert.Equal(hp - 1, Player().GetComponent<MyPlayer>()._HP);
+	}
+
+	[Fact]
 	public void PauseFreezesTheWorldSettingsSwitchControlsOverlayExplainsThemAndQuitAsksFirst()
 	{
 		GameControl gc = Play("level_1_underground", true);

@@ -274,8 +274,13 @@ public class GameplayTests : GameTest
 		Assert.True(Until(() => GameControl.Instance.progressPercent >= 0.43f, 0.5f));
 		int before = CarrotPrefs.PointsAmount;
 		Assert.True(PlayUntil(() => GameControl.isLevelComplete, 30));
-		// Only the climbed half is banked: from the start height 35 to the top 80.
-		Assert.InRange(CarrotPrefs.PointsAmount - before, 400, 600);
+		// Only the climbed half is banked: from the start height 35 to the top 80; the exit banks no more.
+		int points = CarrotPrefs.PointsAmount;
+		Assert.InRange(points - before, 400, 600);
+		Assert.Contains("\nPoints: " + points + "\n", Do("wait 2.7"));
+		Do("click MenuButton");
+		Wait(0.2f);
+		Assert.Equal(points, CarrotPrefs.PointsAmount);
 	}
 
 	[Fact]
