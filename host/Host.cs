@@ -19,6 +19,8 @@ public static class Host
 			PlayerPrefs.SetInt("isSfx", 1);
 		LayerMask.SetLayerName(11, "Player");
 		LayerMask.SetLayerName(16, "GarbageCollector");
+		// Effects (layer 17) have a collider only so that the garbage bar retires them: the player passes through them.
+		Physics2D.IgnoreLayerCollision(11, 17);
 		PlayerLoop.RegisterScene("Menu", MenuScene.Build);
 		PlayerLoop.RegisterScene("MainGameplayScene", GameplayScene.Build);
 		SceneManager.LoadScene("Menu");

@@ -107,6 +107,7 @@ static class Templates
 	static GameObject Effect(string name, bool spin)
 	{
 		GameObject e = Tpl(parts, name, null, 0.3f, 0.3f, true);
+		e.layer = 17;
 		e.AddComponent<ParticleSystem>();
 		e.AddComponent<ParticlePauseHandler>();
 		e.AddComponent<ProjectileFragmentController>().movementSpeed = 2;

@@ -18,6 +18,9 @@ public abstract class GameTest : IDisposable
 	{
 		foreach (KeyValuePair<FieldInfo, object> s in statics)
 			s.Key.SetValue(null, s.Value);
+		// Every test plays the same worlds: the engine's Random and the world generator's own are seeded.
+		UnityEngine.Random.InitState(1);
+		typeof(WorldGenerator).GetField("random", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new System.Random(1));
 		Heyzap.HZIncentivizedAd.available.Clear();
 		Heyzap.HZInterstitialAd.available.Clear();
 		Host.Start(prefsPath);

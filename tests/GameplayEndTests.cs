@@ -78,10 +78,13 @@ public class GameplayEndTests : GameTest
 		Assert.Equal(beam.parent.position.y, b.max.y, 2);
 		Assert.True(b.min.y < Camera.main.transform.position.y - 5, b.min + " " + Camera.main.transform.position);
 
+		// Off the beam the shield runs out; stepping under the beam then begins a contact.
 		Transform player = Player().transform;
 		player.position = new Vector3(b.center.x + 2, b.center.y, player.position.z);
-		GameControl.Instance.purgePlayerPowerups();
+		if (Player().GetComponent<ShieldPowerup>() != null)
+			Player().GetComponent<ShieldPowerup>().shieldDuration = 0;
 		Wait(0.04f);
+		Assert.False(Player().GetComponent<MyPlayer>().invincible);
 		int hp = Player().GetComponent<MyPlayer>()._HP;
 		player.position = new Vector3(beam.position.x, b.center.y, player.position.z);
 		Wait(0.04f);

@@ -153,6 +153,10 @@ public class GameplayTests : GameTest
 		// Shot on the second level, which has no enemies of its own to catch the bullet, and no coins in reach.
 		gc = Begin(1);
 		Falling(true);
+		// An effect is no platform: the falling player passes through a coin's sparks.
+		Put("Parts/CoinEffect", new Vector3(0, -0.3f, 0));
+		Wait(0.05f);
+		Assert.True(Body().velocity.y < 0);
 		foreach (GameObject c in GameObject.FindGameObjectsWithTag("COIN"))
 			c.SetActive(false);
 		int coins = gc.coinsAmount, kills = EndGamePanelScript.getKilledEnemy();
