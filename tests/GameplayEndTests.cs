@@ -79,16 +79,18 @@ public class GameplayEndTests : GameTest
 		Assert.True(b.min.y < Camera.main.transform.position.y - 5, b.min + " " + Camera.main.transform.position);
 
 		// Off the beam the shield runs out; stepping under the beam then begins a contact.
-		Transform player = Player().transform;
+		MyPlayer p = GameControl.Instance.myPlayer;
+		Transform player = p.transform;
 		player.position = new Vector3(b.center.x + 2, b.center.y, player.position.z);
-		if (Player().GetComponent<ShieldPowerup>() != null)
-			Player().GetComponent<ShieldPowerup>().shieldDuration = 0;
+		ShieldPowerup shield = p.GetComponent<ShieldPowerup>();
+		if (shield != null)
+			shield.shieldDuration = 0;
 		Wait(0.04f);
-		Assert.False(Player().GetComponent<MyPlayer>().invincible);
-		int hp = Player().GetComponent<MyPlayer>()._HP;
+		Assert.False(p.invincible);
+		int hp = p._HP;
 		player.position = new Vector3(beam.position.x, b.center.y, player.position.z);
 		Wait(0.04f);
-		Assert.Equal(hp - 1, Player().GetComponent<MyPlayer>()._HP);
+		Assert.Equal(hp - 1, p._HP);
 	}
 
 	[Fact]
