@@ -160,8 +160,8 @@ public static class CarrotPrefs
 	
 	/// <summary>
 	/// DeleteAll wipes every key, then the rate, like and ad timestamps, experience and the
-	/// checkpoint tip are seeded again; the cached table is dropped so the next read rebuilds it
-	/// from defaults.
+	/// checkpoint tip are seeded again; the cached table and sfx flag are dropped so the next read
+	/// rebuilds the table from defaults and reads the flag again.
 	/// </summary>
 	static public void resetAll() {
         PlayerPrefs.DeleteAll();
@@ -171,6 +171,7 @@ public static class CarrotPrefs
 		PlayerPrefs.SetInt("exp_boy", 0);
         PlayerPrefs.SetInt("checkpointTip", 1);
 		_highScores = null;
+		_isSfx = null;
 	}
 
 	public static bool GetIsFinished(string name)
@@ -446,9 +447,9 @@ public static class CarrotPrefs
 		if (_defaultString==null) {
 			_defaultString = string.Empty;
 			for (int i=0; i<highScoreItemsCount; i++) {
-				// Random.Range with int arguments excludes the upper bound, so the last name in
-				// the list is never picked.
-				_defaultString += _defaultStringNames[Random.Range(0, _defaultStringNames.Length-1)] + "=" + (((highScoreItemsCount-i)*1000));
+				// Random.Range with int arguments excludes the upper bound, so any name in the
+				// list can be picked.
+				_defaultString += _defaultStringNames[Random.Range(0, _defaultStringNames.Length)] + "=" + (((highScoreItemsCount-i)*1000));
 				if (i<highScoreItemsCount-1) _defaultString+=";";
 			}
 		}

@@ -29,7 +29,7 @@ public class CarrotSoundManager : MonoBehaviour
 		{
 				// Copies brought in by later scene loads are destroyed immediately. The return
 				// keeps Init from running on a destroyed copy.
-				if (_instance != null) {
+				if (_instance != null && _instance != this) {
 						DestroyImmediate (gameObject);
 						return;
 				}

@@ -184,7 +184,7 @@ public class EndGamePanelScript : MonoBehaviour {
             yield return new WaitForSeconds(ANIM_TIME);
             totalXPLevelUP.text = totalXPLevelUPText;
             totalXPLevelUP.transform.DOScale(1.2f, 3.0f).SetUpdate(true);
-            totalXPLevelUP.transform.DOLocalMoveY((totalXPLevelUP.transform.position.y + 70), 3.0f, false).SetUpdate(true);
+            totalXPLevelUP.transform.DOLocalMoveY((totalXPLevelUP.transform.localPosition.y + 70), 3.0f, false).SetUpdate(true);
             yield return new WaitForSeconds(3);
             totalXPLevelUP.DOColor(new Color(1, 1, 1, 0), 0.3f).SetUpdate(true);
         }

@@ -210,10 +210,14 @@ public class SwipeControl : MonoBehaviour
 						{
 							currentValue = (int)Mathf.Round((float)(smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))));
 							xVelocity = smoothValue - GetAvgValue(prevSmoothValue);
+							if (currentValue > maxValue)
+								currentValue = 0;
+							else if (currentValue < 0)
+								currentValue = maxValue;
 						}
 						mouseStartArea = 0;
 					}
-					for (int i = 1; i < prevSmoothValue.Length; i++)
+					for (int i = prevSmoothValue.Length - 1; i > 0; i--)
 					{
 						prevSmoothValue[i] = prevSmoothValue[i - 1];
 					}
@@ -254,7 +258,7 @@ public class SwipeControl : MonoBehaviour
 						currentValue = maxValue;
 					}
 				}
-				for (int k = 1; k < prevSmoothValue.Length; k++)
+				for (int k = prevSmoothValue.Length - 1; k > 0; k--)
 				{
 					prevSmoothValue[k] = prevSmoothValue[k - 1];
 				}

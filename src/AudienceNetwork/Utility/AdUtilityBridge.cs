@@ -8,9 +8,8 @@ namespace AudienceNetwork.Utility
 
         private static IAdUtilityBridge createInstance()
         {
-            // Every platform except the macOS editor gets the Android bridge. These fixed values
-            // apply only in that editor.
-            if (UnityEngine.Application.platform != UnityEngine.RuntimePlatform.OSXEditor)
+            // Only Android gets the Android bridge. Every other platform gets these fixed values.
+            if (UnityEngine.Application.platform == UnityEngine.RuntimePlatform.Android)
             {
                 return new AdUtilityBridgeAndroid();
             }
