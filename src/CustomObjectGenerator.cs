@@ -24,7 +24,7 @@ public class CustomObjectGenerator : MonoBehaviour {
 		if(Mathf.Abs(candidateX) > gen.settings.levelWidth) {
 			//object overflowing, change it's position
 			Debug.Log("Out of bounds at " + candidateX);
-			candidateX += -Mathf.Sign(candidateX) * Random.Range(Mathf.Max(gen.settings.objectMinimumXDisplace, Mathf.Abs(gen.settings.levelWidth - candidateX)), gen.settings.objectMaximumXDisplace);	//adjust position
+			candidateX += -Mathf.Sign(candidateX) * Random.Range(Mathf.Max(gen.settings.objectMinimumXDisplace, Mathf.Abs(candidateX) - gen.settings.levelWidth), gen.settings.objectMaximumXDisplace);	//adjust position
 			Debug.Log("After attenuation: " + candidateX);
 		}
 

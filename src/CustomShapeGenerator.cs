@@ -5,9 +5,8 @@ public class CustomShapeGenerator : MonoBehaviour {
 	public void OnGeneratorStep(WorldGenerator.WorldGeneratorStepMessage msg) {
 		//get random child to process
 		int cCount = transform.childCount;
-		// The upper bound is exclusive, so this picks 0..childCount; both 0 and 1 select the first
-		// child.
-		int childToProcess = Random.Range(0, cCount+1);
+		// The upper bound is exclusive, so this picks 1..childCount, the child's place counted from 1.
+		int childToProcess = Random.Range(1, cCount+1);
 
 		cCount = 0;
 		Transform shapeToProcess = null;

@@ -298,7 +298,7 @@ public class MyPlayer: MonoBehaviour
 		GetComponent<Rigidbody2D> ().isKinematic = false;
         // Impulse equal to the stored velocity times mass restores motion, assuming the body is
         // still at rest after being kinematic.
-        GetComponent<Rigidbody2D>().AddForce(pause_vel,ForceMode2D.Impulse);
+        GetComponent<Rigidbody2D>().AddForce(pause_vel * GetComponent<Rigidbody2D>().mass,ForceMode2D.Impulse);
         isCanShoot = true;
 
 	}

@@ -237,9 +237,7 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 			
 			if (!GameControl.isGamePaused && isRotatnion) { //JEZELI GRA NIE JEST STOPNIETA
 				Vector3 newRotation = transform.localEulerAngles;        //-360 to 360 sa granicami, direction definiuje kierunek i chaos ruchu
-				// Uses fixedDeltaTime inside Update, so rotation speed is per frame, not per
-				// second.
-				accumulator += Time.fixedDeltaTime;
+				accumulator += Time.deltaTime;
 				newRotation.z = (accumulator*1f) % 360 * direction;
 
 				transform.localEulerAngles = newRotation;

@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
@@ -8,21 +9,23 @@ public class PlatformAnimation : MonoBehaviour {
     GameObject obrazek;
     public float krok=0.1f;
     private float startScale;
-    void OnTriggerEnter2D(Collider2D col)
+    IEnumerator OnTriggerEnter2D(Collider2D col)
     {
         float number=0;
-        // With krok 0.1 this steps Y down to startScale - 0.9, then back up to startScale + 0.9 in
-        // the next loop.
+        // One step a frame: with krok 0.1 Y steps down to startScale - 0.9, then back up to
+        // startScale in the next loop.
         for(int i=0;i<10;i++)
         {
             obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale + number, obrazek.transform.localScale.z);
             number -= krok;
+            yield return null;
         }
-        number =0;
+        number =-9*krok;
         for(int i=0;i<10;i++)
         {
             obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale + number, obrazek.transform.localScale.z);
             number += krok;
+            yield return null;
         }
     }
 

@@ -224,7 +224,7 @@ public class WorldGenerator : MonoBehaviour
 
         var sumOfWeights = settings.calculateSumOfWeightsForHeight(currentY);
         // Yields an integer from 0 to sumOfWeights - 1. The first unlocked element whose running
-        // weight total reaches it is picked. If no total reaches it, the step ends with
+        // weight total exceeds it is picked. If no total exceeds it, the step ends with
         // objectGenerated false.
         float randomValue = random.Next(0, sumOfWeights);
         int loopValueCounter = 0;
@@ -246,7 +246,7 @@ public class WorldGenerator : MonoBehaviour
 
                     loopValueCounter += i.probabilityWeight;
 
-                    if (randomValue <= loopValueCounter)
+                    if (randomValue < loopValueCounter)
                     {
                         if (lastDesc != i)
                         {
@@ -301,7 +301,7 @@ public class WorldGenerator : MonoBehaviour
                                     // Pulls the value back toward the centre. Example: levelWidth
                                     // 10, displace 4..12, addedX 11. The subtracted amount lies in
                                     // [max(4, 1), 12), giving addedX in (-1, 7].
-                                    addedX += (-Mathf.Sign(addedX) * RandFloat(Mathf.Max(settings.objectMinimumXDisplace, Mathf.Abs(settings.levelWidth - (addedX))), settings.objectMaximumXDisplace));
+                                    addedX += (-Mathf.Sign(addedX) * RandFloat(Mathf.Max(settings.objectMinimumXDisplace, Mathf.Abs(addedX) - settings.levelWidth), settings.objectMaximumXDisplace));
                                 }
                                 // This only logs; the object is still placed at addedX.
                                 if (Mathf.Abs(addedX) >= settings.levelWidth)
@@ -356,7 +356,7 @@ public class WorldGenerator : MonoBehaviour
 
                                 if (addedX <= -settings.levelWidth || addedX >= settings.levelWidth)
                                 {
-                                    addedX += (-Mathf.Sign(addedX) * RandFloat(Mathf.Max(settings.objectMinimumXDisplace, Mathf.Abs(settings.levelWidth - (addedX))), settings.objectMaximumXDisplace));
+                                    addedX += (-Mathf.Sign(addedX) * RandFloat(Mathf.Max(settings.objectMinimumXDisplace, Mathf.Abs(addedX) - settings.levelWidth), settings.objectMaximumXDisplace));
                                 }
                                 if (Mathf.Abs(addedX) >= settings.levelWidth)
                                 {
@@ -403,7 +403,7 @@ public class WorldGenerator : MonoBehaviour
 
                                 if (addedX <= -settings.levelWidth || addedX >= settings.levelWidth)
                                 {
-                                    addedX += (-Mathf.Sign(addedX) * RandFloat(Mathf.Max(settings.objectMinimumXDisplace, Mathf.Abs(settings.levelWidth - (addedX))), settings.objectMaximumXDisplace));
+                                    addedX += (-Mathf.Sign(addedX) * RandFloat(Mathf.Max(settings.objectMinimumXDisplace, Mathf.Abs(addedX) - settings.levelWidth), settings.objectMaximumXDisplace));
                                 }
                                 if (Mathf.Abs(addedX) >= settings.levelWidth)
                                 {

@@ -106,6 +106,19 @@ public class GameplayRulesTests : GameTest
 	}
 
 	[Fact]
+	public void ACopiedElementPastTheLeftEdgeComesBackJustInside()
+	{
+		GameControl gc = Load("level_1_underground");
+		WorldGenerator gen = gc.GetComponent<WorldGenerator>();
+		Element pair = gc.currentLevelDescriptor.GeneratorElements[12];
+		gen.currentY = 100;
+		// 0.2 past the level's edge at -3: pushed back by 0.2 up to the displace maximum 0.4.
+		pair.template.GetComponent<CustomObjectGenerator>().generatorStep(gen, pair, -3.2f);
+		MyCoin coin = gc.GameWorld_Platforms.GetComponentsInChildren<MyCoin>().Single(c => c.transform.position.y > 99);
+		Assert.InRange(coin.transform.position.x, -3.001f, -2.799f);
+	}
+
+	[Fact]
 	public void APoolHandsARetiredObjectOutAgainOnceAndSkipsDestroyedOnes()
 	{
 		ObjectPool pool = new ObjectPool();

@@ -34,7 +34,7 @@ public class GameplayTests : GameTest
 	public void ClimbingBouncesCountsProgressAndPointsAndObeysTapJumpAndSteeringWithWrap()
 	{
 		GameControl gc = Begin(1);
-		float top = Player().position.y, v = 0;
+		float top = Player().position.y, v = 0, low = 1, high = 1;
 		int bounces = 0;
 		for (int i = 0; i < 180; i++)
 		{
@@ -42,8 +42,15 @@ public class GameplayTests : GameTest
 			bounces += v < 0 && Body().velocity.y > 10 ? 1 : 0;
 			v = Body().velocity.y;
 			top = Mathf.Max(top, Player().position.y);
+			foreach (PlatformAnimation a in gc.GameWorld_Platforms.GetComponentsInChildren<PlatformAnimation>())
+			{
+				low = Mathf.Min(low, a.transform.Find("Sprite").localScale.y);
+				high = Mathf.Max(high, a.transform.Find("Sprite").localScale.y);
+			}
 		}
 		Assert.True(bounces >= 2, "bounces: " + bounces);
+		// A platform the player meets squashes its sprite over frames and springs back to its size, never past it.
+		Assert.True(low < 0.5f && high < 1.001f, low + " " + high);
 		string screen = Host.Screen();
 		Assert.Contains("Progress: " + Mathf.Round(top / 40 * 100) + " %", screen);
 		Assert.Contains("Points: " + Mathf.CeilToInt(top * 10), screen);
@@ -153,7 +160,10 @@ public class GameplayTests : GameTest
 		// Shot on the second level, which has no enemies of its own to catch the bullet, and no coins in reach.
 		gc = Begin(1);
 		Falling(true);
-		// An effect is no platform: the falling player passes through a coin's sparks.
+		// An effect is no platform: the falling player passes through a coin's sparks (with no platform just below).
+		foreach (PlatformBehaviour b in gc.GameWorld_Platforms.GetComponentsInChildren<PlatformBehaviour>())
+			if (b.transform.position.y < Player().position.y && b.transform.position.y > Player().position.y - 2)
+				b.gameObject.SetActive(false);
 		Put("Parts/CoinEffect", new Vector3(0, -0.3f, 0));
 		Wait(0.05f);
 		Assert.True(Body().velocity.y < 0);
