@@ -116,6 +116,7 @@ public class Boss_10 : Enemy_Base {
         	}
 
         	lastAction = BossActionList[rand];
+        	watchdog = 0;
 
         	Debug.Log("Boss doing " + BossActionList[rand]);
 

@@ -84,9 +84,9 @@ public class Boss_3 : Enemy_Base {
 
       // single shot from the last gun
       if (shootType == ShootMode.SHOOT_SINGLE) {
-        // Single mode resets the rate to 0.5 on every shot, which overrides the 0.2 set by
-        // action_fastBombardment after its first shot.
-        shootROF = 0.5f;
+        // Single mode fires at least every 0.5 s; a faster rate, such as the 0.2 set by
+        // action_fastBombardment, is kept.
+        shootROF = Mathf.Min(shootROF, 0.5f);
         GameObject proj = spawnProjectile(listaDzialek[listaDzialek.Count-1],new Vector3(0,0,0),10f);
       } 
 
@@ -141,13 +141,14 @@ public class Boss_3 : Enemy_Base {
     int watchdog = 0;
     while (true) {
       watchdog++;
-      // The rounding gives each index a band about one unit wide and never reaches Length.
-      int rand = Mathf.RoundToInt(Random.Range(0.0f, BossActionList.Length - 0.5f));
-      // The watchdog cap stops endless rerolls when the same action keeps being drawn. It is never
-      // reset, so after 100 picks repeats are allowed.
+      // The integer range gives each index the same chance and never reaches Length.
+      int rand = Random.Range(0, BossActionList.Length);
+      // The watchdog cap stops endless rerolls when the same action keeps being drawn. It is reset
+      // on each pick, so a repeat is allowed only after 100 rerolls in a row.
       if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1)
         continue;
       lastAction = BossActionList[rand];
+      watchdog = 0;
       Debug.Log("Boss doing " + BossActionList[rand]);
       // StartCoroutine by name needs each list entry to match an IEnumerator method on this class.
       yield return StartCoroutine(BossActionList[rand]);

@@ -76,7 +76,7 @@ public class Boss_4 : Enemy_Base {
 		trzepotFin = true;
 		Glowa.DOKill (false);
 		Skrzydla.DOKill (false);
-		this.DOKill (false);
+		transform.DOKill (false);
 	}
 	
 	IEnumerator shootTween() {
@@ -164,13 +164,14 @@ public class Boss_4 : Enemy_Base {
 		int watchdog = 0;
 		while (true) {
 			watchdog++;
-			// The float range is rounded to get an index into BossActionList.
-			int rand = Mathf.RoundToInt (UnityEngine.Random.Range(0, BossActionList.Length - 0.5f));
-			// A pick equal to the previous action is rolled again. The counter never resets, so
-			// after 100 picks in total repeats are allowed.
+			// The integer range excludes its maximum, so this gives an index into BossActionList.
+			int rand = UnityEngine.Random.Range(0, BossActionList.Length);
+			// A pick equal to the previous action is rolled again. The counter resets on each pick,
+			// so a repeat is allowed only after 100 rerolls in a row.
 			if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1) continue;
 			
 			lastAction = BossActionList[rand];
+			watchdog = 0;
 			
 			Debug.Log ("Boss doing " + BossActionList[rand]);
 			// Started by name, so every entry in BossActionList must exactly match a parameterless
@@ -208,11 +209,11 @@ public class Boss_4 : Enemy_Base {
 			
 			//roatetaion
 			if ((transform.localPosition - position).x > 0 && facingRight) {
-				transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
+				transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 				facingRight = !facingRight;
 			}else if((transform.localPosition - position).x < 0 && !facingRight){
 				
-				transform.localScale = new Vector3(transform.localScale.x, transform.localScale.y, transform.localScale.z);
+				transform.localScale = new Vector3(-transform.localScale.x, transform.localScale.y, transform.localScale.z);
 				facingRight = !facingRight;
 			}
 		}

@@ -261,11 +261,10 @@ public class EnemyBehaviour : Enemy_Base
 
 
 
-        // Time keeps adding up during pause; movement freezes, but the next step jumps by the time
-        // paused.
-        accumulator += Time.fixedDeltaTime * movementSpeed * ((direction == true) ? 1 : -1);
-
+        // Paths advance only while the game runs, so a pause does not make the enemy jump ahead.
         if (GameControl.isGamePaused) return;
+
+        accumulator += Time.fixedDeltaTime * movementSpeed * ((direction == true) ? 1 : -1);
 
         if (movement == MovementType.Horizontal)
             HorizontalMovement();
@@ -299,9 +298,9 @@ public class EnemyBehaviour : Enemy_Base
             efekt.transform.position = this.transform.position;
             efekt.SetActive(true);
             efekt.SendMessage("OnProjectileShot");
-            MyPlayer.addExpEnemy(XP);
-            EndGamePanelScript.addKilledEnemy(1);
         }
+        MyPlayer.addExpEnemy(XP);
+        EndGamePanelScript.addKilledEnemy(1);
     }
 
     void OnGC()

@@ -153,8 +153,6 @@ public class Enemy_Base : MonoBehaviour {
 			boom.GetComponent<Renderer>().sortingOrder = 10;
 			boom.SetActive(true);
 
-			MyPlayer.addExpEnemy(XP);
-
 			boom.SendMessage("OnProjectileShot");
 		}
 	}
@@ -181,6 +179,7 @@ public class Enemy_Base : MonoBehaviour {
 
 			if (isBoss == true) {
 				MissionControl.Event("BossDefeated");
+				MyPlayer.addExpEnemy(XP);
 				GameControl.Instance.msg_GamePause(false);
 
 				StartCoroutine(anim_shake());

@@ -41,7 +41,7 @@ public class Satelite : Enemy_Base {
 			if (tmpCount%15 == 0)
 				projectile.transform.localScale = new Vector3(projectile.transform.localScale.x * -1, projectile.transform.localScale.y, projectile.transform.localScale.z);
 			if (tmpCount%20 == 0)
-				projectile.FindChild("wyladowania").localScale = new Vector3(projectile.FindChild("wyladowania").localScale.x, projectile.FindChild("wyladowania").localScale.y, projectile.FindChild("wyladowania").localScale.z);
+				projectile.FindChild("wyladowania").localScale = new Vector3(projectile.FindChild("wyladowania").localScale.x * -1, projectile.FindChild("wyladowania").localScale.y, projectile.FindChild("wyladowania").localScale.z);
 		}
 	}
 
@@ -63,11 +63,12 @@ public class Satelite : Enemy_Base {
 		int watchdog = 0;
 		while (true) {
 			watchdog++;
-			int rand = Mathf.RoundToInt(UnityEngine.Random.Range(0, BossActionList.Length - 0.5f));
+			int rand = UnityEngine.Random.Range(0, BossActionList.Length);
 			if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1)
 				continue;
 			
 			lastAction = BossActionList[rand];
+			watchdog = 0;
 			
 			Debug.Log("Boss doing " + BossActionList[rand]);
 			yield return StartCoroutine(BossActionList[rand]);

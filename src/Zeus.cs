@@ -62,12 +62,13 @@ public class Zeus : Enemy_Base {
         int watchdog = 0;
 		while(true) {
             watchdog++;
-			// Rounding a value from 0 to Length-0.5 keeps the index within the array.
-			int rand = Mathf.RoundToInt(Random.Range(0f, BossActionList.Length - 0.5f));
-			// Rerolls when an action repeats, but after 100 picks a repeat is accepted so the loop
-			// cannot spin without ever yielding.
+			// Integer Random.Range excludes its maximum, so the index stays within the array.
+			int rand = Random.Range(0, BossActionList.Length);
+			// Rerolls when an action repeats, but after 100 rerolls in a row a repeat is accepted so
+			// the loop cannot spin without ever yielding.
 			if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1) continue;
 			lastAction = BossActionList[rand];
+			watchdog = 0;
 			Debug.Log("Boss doing " + BossActionList[rand]);
 			// Action names must match the coroutine method names exactly, because StartCoroutine
 			// is called with a string.

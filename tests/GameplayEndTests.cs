@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -191,12 +192,13 @@ public class GameplayEndTests : GameTest
 	{
 		Defeat("level_5_desert");
 		string screen = Do("wait 1.5");
-		Assert.Contains("LevelXP: 900", screen);
-		Assert.Contains("TotalXP: 900/1500", screen);
-		Assert.Contains("RankUp: Rank UP + 200 gems", screen);
-		Assert.Contains("Gems: 200", screen);
-		Assert.Equal(900, CarrotPrefs.Exp_boy);
-		Assert.Equal(202, CarrotPrefs.GemsAmout);
+		// The boss's XP (300) once, however many explosions its death plays.
+		Assert.Contains("LevelXP: 300", screen);
+		Assert.Contains("TotalXP: 300/500", screen);
+		Assert.Contains("RankUp: Rank UP + 100 gems", screen);
+		Assert.Contains("Gems: 100", screen);
+		Assert.Equal(300, CarrotPrefs.Exp_boy);
+		Assert.Equal(102, CarrotPrefs.GemsAmout);
 	}
 
 	[Fact]
@@ -259,10 +261,34 @@ public class GameplayEndTests : GameTest
 		CarrotPrefs.Exp_boy = 1500;
 		Defeat("level_5_desert");
 		string screen = Do("wait 1.5");
-		Assert.Contains("TotalXP: 2400/3000", screen);
+		Assert.Contains("TotalXP: 1800/3000", screen);
 		Assert.DoesNotContain("RankUp", screen);
 		Assert.Contains("Gems: 0", screen);
 		Assert.Equal(0, CarrotPrefs.GemsAmout);
+	}
+
+	[Fact]
+	public void Boss3FastBombardmentKeepsFiringEveryFifthOfASecond()
+	{
+		Play("level_5_desert", false);
+		Enemy_Base boss = ReachBoss();
+		while (!boss.takeDamage)
+			Wait(0.05f);
+		// Only the bombardment runs, from far to the side so that its move outlasts the count.
+		boss.StopAllCoroutines();
+		boss.transform.position += new Vector3(20, 0, 0);
+		boss.StartCoroutine("action_fastBombardment");
+		boss.StartCoroutine("BossShootWatchdog");
+		Transform shots = GameControl.Instance.GameWorld_Projectiles.transform;
+		HashSet<SimpleProjectileController> seen = new HashSet<SimpleProjectileController>(shots.GetComponentsInChildren<SimpleProjectileController>());
+		int before = seen.Count;
+		for (float end = Time.time + 1.05f; Time.time < end; PlayerLoop.Frame())
+		{
+			Shield();
+			seen.UnionWith(shots.GetComponentsInChildren<SimpleProjectileController>());
+		}
+		// Shots at 0.2 s, 0.4 s, ... 1 s (at 0.5 s apart there would be two).
+		Assert.True(seen.Count - before >= 4, (seen.Count - before) + " shots");
 	}
 
 	[Fact]

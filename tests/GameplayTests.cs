@@ -176,6 +176,15 @@ public class GameplayTests : GameTest
 		Assert.Equal(coins + 6, gc.coinsAmount);
 		Assert.Equal(60, CarrotPrefs.PointsAmount);
 		Assert.Equal(kills + 1, EndGamePanelScript.getKilledEnemy());
+
+		// An enemy with no explosion effect still counts as a kill and pays its XP.
+		int xp = XPController.getTmpXP();
+		shot = Enemy(new Vector3(0, 5, 0));
+		shot.GetComponent<EnemyBehaviour>().ExplosionEffect = null;
+		Do("click FireButton");
+		Assert.True(Until(() => shot == null, 1));
+		Assert.Equal(kills + 2, EndGamePanelScript.getKilledEnemy());
+		Assert.Equal(xp + 100, XPController.getTmpXP());
 	}
 
 	[Fact]
