@@ -94,16 +94,17 @@ public class BasicBoss : Enemy_Base {
 		int watchdog = 0;
 		while (true) {
 			watchdog++;
-			// Rounding a float in 0 to Length-0.5 gives a valid index in 0 to Length-1; with one
-			// action it is always 0.
-			int rand = Mathf.RoundToInt (Random.Range(0, BossActionList.Length-0.5f));
-			// Re-rolls to avoid repeating the last action, giving up after 100 tries; a
+			// The integer range excludes its maximum, so this gives a valid index in 0 to Length-1;
+			// with one action it is always 0.
+			int rand = Random.Range(0, BossActionList.Length);
+			// Re-rolls to avoid repeating the last action, giving up after 100 tries in a row; a
 			// single-action list never re-rolls.
 			if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1) {
 				// Continuing without yielding keeps the reroll within one frame.
 				continue;
 			}
 			lastAction = BossActionList[rand];
+			watchdog = 0;
 
 			Debug.Log("Boss doing "+BossActionList[rand]);
 

@@ -112,7 +112,7 @@ public class Boss_1 : Enemy_Base {
         while (true) {
         	watchdog++;
 			// Pick an action to do
-        	int rand = Mathf.RoundToInt(Random.Range(0f,BossActionList.Length-0.5f));
+        	int rand = Random.Range(0, BossActionList.Length);
 
 			// Prevent the same action from happening twice in a row
         	if(BossActionList[rand] == lastAction && watchdog<100 && BossActionList.Length>1){
@@ -120,6 +120,7 @@ public class Boss_1 : Enemy_Base {
         	}
 
         	lastAction = BossActionList[rand];
+        	watchdog = 0;
 
         	// Move into position for an attack
         	yield return StartCoroutine(BossActionList[rand]);

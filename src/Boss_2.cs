@@ -96,15 +96,16 @@ public class Boss_2 : Enemy_Base {
     int watchdog = 0;
     while (true) {
       watchdog++;
-      // Random.Range with floats is inclusive of both ends, so rounding a value in 0..Length-0.5
-      // gives each index a band about one unit wide and never reaches Length.
-      int rand = Mathf.RoundToInt(Random.Range(0.0f, BossActionList.Length - 0.5f));
+      // Random.Range with ints excludes its maximum, so each index has the same chance and
+      // Length is never reached.
+      int rand = Random.Range(0, BossActionList.Length);
       // Rerolls a repeat of the last action without yielding; the watchdog cap of 100 and the
-      // single-entry check stop this from spinning forever. The counter is never reset, so after
-      // 100 picks repeats are allowed.
+      // single-entry check stop this from spinning forever. The counter is reset on each pick, so
+      // a repeat is allowed only after 100 rerolls in a row.
       if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1)
         continue;
       lastAction = BossActionList[rand];
+      watchdog = 0;
       Debug.Log("Boss doing " + BossActionList[rand]);
       // StartCoroutine by name only finds methods on this component, so every entry in
       // BossActionList must match an IEnumerator method name exactly.

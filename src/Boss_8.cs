@@ -102,10 +102,11 @@ public class Boss_8 : Enemy_Base {
 		int watchdog = 0;
 		while (true) {
 			watchdog++;
-			int rand = Mathf.RoundToInt (UnityEngine.Random.Range(0, BossActionList.Length - 0.5f));
+			int rand = UnityEngine.Random.Range(0, BossActionList.Length);
 			if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1) continue;
 			
 			lastAction = BossActionList[rand];
+			watchdog = 0;
 			
 			Debug.Log ("Boss doing " + BossActionList[rand]);
 			yield return StartCoroutine (BossActionList[rand]);

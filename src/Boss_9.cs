@@ -179,14 +179,15 @@ public class Boss_9 : Enemy_Base {
 		int watchdog = 0;
 		while (true) {
 			watchdog++;
-			// Range(0, Length - 0.5) rounded gives each index an equal share: with 2 actions, [0,
-			// 1.5) rounds to 0 below 0.5 and to 1 from 0.5 to 1.5, about half each.
-			int rand = Mathf.RoundToInt(UnityEngine.Random.Range(0, BossActionList.Length - 0.5f));
-			// Rerolls to avoid repeating the previous action, but only for the first 100 draws of
-			// this loop's lifetime; after that repeats are allowed.
+			// The integer range excludes its maximum, so each index has an equal share and Length is
+			// never drawn.
+			int rand = UnityEngine.Random.Range(0, BossActionList.Length);
+			// Rerolls to avoid repeating the previous action, up to 100 draws in a row; after that
+			// a repeat is allowed.
 			if (BossActionList[rand] == lastAction && watchdog < 100 && BossActionList.Length > 1)
 				continue;
 			lastAction = BossActionList[rand];
+			watchdog = 0;
 
 			Debug.Log("Boss doing " + BossActionList[rand]);
 			// Actions are started by method name, so every entry in BossActionList must match an
