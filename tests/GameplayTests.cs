@@ -44,8 +44,9 @@ public class GameplayTests : GameTest
 			top = Mathf.Max(top, Player().position.y);
 			foreach (PlatformAnimation a in gc.GameWorld_Platforms.GetComponentsInChildren<PlatformAnimation>())
 			{
-				low = Mathf.Min(low, a.transform.Find("Sprite").localScale.y);
-				high = Mathf.Max(high, a.transform.Find("Sprite").localScale.y);
+				float y = a.transform.Find("Sprite").localScale.y;
+				low = Mathf.Min(low, y);
+				high = Mathf.Max(high, y);
 			}
 		}
 		Assert.True(bounces >= 2, "bounces: " + bounces);
@@ -161,8 +162,9 @@ public class GameplayTests : GameTest
 		gc = Begin(1);
 		Falling(true);
 		// An effect is no platform: the falling player passes through a coin's sparks (with no platform just below).
+		float playerY = Player().position.y;
 		foreach (PlatformBehaviour b in gc.GameWorld_Platforms.GetComponentsInChildren<PlatformBehaviour>())
-			if (b.transform.position.y < Player().position.y && b.transform.position.y > Player().position.y - 2)
+			if (b.transform.position.y < playerY && b.transform.position.y > playerY - 2)
 				b.gameObject.SetActive(false);
 		Put("Parts/CoinEffect", new Vector3(0, -0.3f, 0));
 		Wait(0.05f);
