@@ -60,16 +60,16 @@ public class BasicBoss : Enemy_Base {
 			proj.transform.localEulerAngles = Vector3.zero;
 
 			if (shootType == ShootMode.SHOOT_TRIPLE) {
-				GameObject leftDir = spawnProjectile();
-				GameObject rightDir = spawnProjectile();
+				GameObject leftProj = spawnProjectile();
+				GameObject rightProj = spawnProjectile();
 
 				// Side shots aim below horizontal: angles in radians, left about 245 degrees,
 				// right about 295 degrees, mirrored around straight down.
-				leftDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f));
-				leftDir.transform.localEulerAngles = new Vector3(0, 0, -25);
+				leftProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f));
+				leftProj.transform.localEulerAngles = new Vector3(0, 0, -25);
 
-				rightDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f));
-				rightDir.transform.localEulerAngles = new Vector3(0, 0, +25);
+				rightProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f));
+				rightProj.transform.localEulerAngles = new Vector3(0, 0, +25);
 			}
 
 
@@ -82,7 +82,7 @@ public class BasicBoss : Enemy_Base {
 	GameObject spawnProjectile() {
         GameObject proj = GetComponent<ObjectPoolContainer>().pool.requestObject();
         proj.transform.SetParent (GameControl.Instance.GameWorld_Projectiles.transform, false);
-        proj.transform.position = projectilemarker.transform.position;
+        proj.transform.position = projectilemarker.position;
         proj.transform.rotation = transform.rotation;
         proj.SetActive(true);
         proj.SendMessage("OnProjectileShot");
@@ -229,7 +229,6 @@ public class BasicBoss : Enemy_Base {
 	}
 
 	IEnumerator action_rotateTo(float zang, float time) {
-		float starting = transform.localEulerAngles.z;
 		float accum = 0f;
 
 		while (true) {
@@ -252,18 +251,18 @@ public class BasicBoss : Enemy_Base {
 	}
 
 	IEnumerator action_stomp(float xpos) {
-		Vector3 rand = startPos + new Vector3(xpos, 0, 0);
-		yield return StartCoroutine(action_moveTo(rand));
+		Vector3 stompingPos = startPos + new Vector3(xpos, 0, 0);
+		yield return StartCoroutine(action_moveTo(stompingPos));
 
 
 		this.shouldShoot = false;
-		yield return StartCoroutine(action_moveTo(rand + new Vector3(0, 1, 0), 0.4f));
+		yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0, 1, 0), 0.4f));
 
 		yield return new WaitForSeconds(0.1f);
-		yield return StartCoroutine(action_moveTo(rand + new Vector3(0, -8, 0), 3f));
+		yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0, -8, 0), 3f));
 		yield return new WaitForSeconds(0.5f);
 
-		yield return StartCoroutine(action_moveTo(rand));
+		yield return StartCoroutine(action_moveTo(stompingPos));
 
 		yield return new WaitForSeconds(0.5f);
 		this.shouldShoot = true;
@@ -282,16 +281,16 @@ public class BasicBoss : Enemy_Base {
 
 	IEnumerator action_fastBombardment() {
 		float barlength = gameBar.GetComponent<BoxCollider2D>().size.x;
-		float edge = Random.Range(-barlength/2, barlength/2);
+		float offsetX = Random.Range(-barlength/2, barlength/2);
 		
 		shootROF = 0.2f;
-		yield return StartCoroutine(action_moveTo(new Vector3(edge+gameBar.transform.position.x, startPos.y), 0.8f));
+		yield return StartCoroutine(action_moveTo(new Vector3(offsetX+gameBar.transform.position.x, startPos.y), 0.8f));
 		shootROF = 0.5f;
 	}
 
 	IEnumerator action_layMine() {
 		// Integer Range excludes 20, giving 1 to 19, so a mine is laid on about one call in 19.
-		int val = Mathf.RoundToInt(Random.Range(1, 20));
+		int val = Random.Range(1, 20);
 		if (val == 1) {
 			if (Mine) {
 				GameObject mine = spawnProjectile();

@@ -68,23 +68,23 @@ public class Boss_1 : Enemy_Base {
 				proj.transform.rotation = transform.rotation;
 	 			// The marker's z angle is divided by 100 here but by 1000 on the other side, so
 	 			// the two edges give different sideways speeds.
-	 			proj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(projectilemarker.transform.rotation.eulerAngles.z/100,-1);
+	 			proj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(projectilemarker.rotation.eulerAngles.z/100,-1);
 			}
 			if(lastangle == -45){
 				proj.transform.rotation = transform.rotation;
-	 			proj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(-projectilemarker.transform.rotation.eulerAngles.z/1000,-1);
+	 			proj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(-projectilemarker.rotation.eulerAngles.z/1000,-1);
 			}
 
     		if(shootType == ShootMode.SHOOT_TRIPLE){
-    			GameObject leftDir = spawnProjectile();
-	    		GameObject rightDir = spawnProjectile();
+    			GameObject leftProj = spawnProjectile();
+	    		GameObject rightProj = spawnProjectile();
 
     			// 4.276057 and 5.148721 radians lie about 25 degrees either side of straight down
     			// (4.712389), matching the -25 and 25 sprite tilts.
-    			leftDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f));
-				leftDir.transform.localEulerAngles = new Vector3(0,0,-25);
-    			rightDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f));
-				rightDir.transform.localEulerAngles = new Vector3(0,0,25);
+    			leftProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f));
+				leftProj.transform.localEulerAngles = new Vector3(0,0,-25);
+    			rightProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f));
+				rightProj.transform.localEulerAngles = new Vector3(0,0,25);
     		}
         }
     }
@@ -98,7 +98,7 @@ public class Boss_1 : Enemy_Base {
     	// With worldPositionStays false the local transform is kept, so the world position is set
     	// right after.
     	proj.transform.SetParent(GameControl.Instance.GameWorld_Projectiles.transform, false);
-    	proj.transform.position = projectilemarker.transform.position;
+    	proj.transform.position = projectilemarker.position;
  		proj.SetActive(true);
  		proj.SendMessage("OnProjectileShot");
 		// Callers may override this rotation; it starts out matching the boss tilt.
@@ -158,12 +158,12 @@ public class Boss_1 : Enemy_Base {
 
     IEnumerator action_fastBombardment(){
     	float barlength = gameBar.GetComponent<BoxCollider2D>().size.x;
-    	float edge = gameBar.transform.position.x + Random.Range(-barlength/2, barlength/2);
+    	float targetX = gameBar.transform.position.x + Random.Range(-barlength/2, barlength/2);
 
     	// The faster rate lasts only for the sweep and is restored to 0.5 afterwards.
     	shootROF = 0.2f;
 
-    	yield return StartCoroutine(action_moveTo(new Vector3(edge, startPos.y),0.8f));
+    	yield return StartCoroutine(action_moveTo(new Vector3(targetX, startPos.y),0.8f));
 
     	shootROF = 0.5f;
     }
@@ -280,25 +280,25 @@ public class Boss_1 : Enemy_Base {
 
 	IEnumerator action_dashFromSide(bool fromRight){
     	// Pick a spot to move to
-    	Vector3 v1;
+    	Vector3 fromPos;
 
     	// Move away from player first
-    	v1 = startPos + new Vector3((fromRight ? 1 : -1) * (GameControl.Instance.currentLevelDescriptor.levelWidth+2), 0,0);
+    	fromPos = startPos + new Vector3((fromRight ? 1 : -1) * (GameControl.Instance.currentLevelDescriptor.levelWidth+2), 0,0);
 
-    	// v2 mirrors v1 through startPos, so the dash crosses the whole arena.
-    	Vector3 v2 = -(v1-startPos) + startPos;
+    	// toPos mirrors fromPos through startPos, so the dash crosses the whole arena.
+    	Vector3 toPos = -(fromPos-startPos) + startPos;
 
     	// Move into position for an attack
     	yield return StartCoroutine(action_moveToStartPos());
-    	// Firing is off while retreating to v1 and comes back on at the faster rate for the pass.
+    	// Firing is off while retreating to fromPos and comes back on at the faster rate for the pass.
     	shouldShoot = false;
-    	yield return StartCoroutine(action_moveTo(v1));
+    	yield return StartCoroutine(action_moveTo(fromPos));
 
     	float oldROF = shootROF;	
     	shootROF = 0.2f;
 
     	shouldShoot = true;
-    	yield return StartCoroutine(action_moveTo(v2, 0.6f));
+    	yield return StartCoroutine(action_moveTo(toPos, 0.6f));
     	shootROF = oldROF;
 	}
 
@@ -311,8 +311,6 @@ public class Boss_1 : Enemy_Base {
 	}
 
 	IEnumerator action_rotateTo(float zang, float time){
-		float starting = transform.localEulerAngles.z;
-		
 		float accum = 0f;
 
 		while(true){
@@ -320,7 +318,7 @@ public class Boss_1 : Enemy_Base {
 
 			accum += Time.fixedDeltaTime; 
 
-			// The angle grows linearly from 0 to zang over time seconds; starting is not used.
+			// The angle grows linearly from 0 to zang over time seconds.
 			transform.localEulerAngles = new Vector3(transform.localEulerAngles.x, transform.localEulerAngles.y, Mathf.Clamp01(accum/time) * zang);
 			currentangle = transform.localEulerAngles.z;
 
@@ -355,15 +353,15 @@ public class Boss_1 : Enemy_Base {
     
     IEnumerator action_stomp(float xpos){
     	// Stomp
-    	Vector3 rand = startPos + new Vector3(xpos, 0,0);
-    	yield return StartCoroutine(action_moveTo(rand));  
+    	Vector3 stompingPos = startPos + new Vector3(xpos, 0,0);
+    	yield return StartCoroutine(action_moveTo(stompingPos));  
     	shouldShoot = false;
     	// Rises 1 unit, drops 8 at triple speed, then returns; firing stays off the whole time.
-    	yield return StartCoroutine(action_moveTo(rand + new Vector3(0,1,0), 0.4f)); 
+    	yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0,1,0), 0.4f)); 
   		yield return new WaitForSeconds(0.1f);	
-  		yield return StartCoroutine(action_moveTo(rand + new Vector3(0,-8,0), 3)); 
+  		yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0,-8,0), 3)); 
   		yield return new WaitForSeconds(0.5f);	
-  		yield return StartCoroutine(action_moveTo(rand));  
+  		yield return StartCoroutine(action_moveTo(stompingPos));  
   		yield return new WaitForSeconds(0.5f);	
   		shouldShoot = true;
     }

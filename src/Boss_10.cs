@@ -63,13 +63,13 @@ public class Boss_10 : Enemy_Base {
 			
 			proj.transform.localEulerAngles = Vector3.zero;
     		if(shootType == ShootMode.SHOOT_TRIPLE){
-    			GameObject leftDir = spawnProjectile();
-	    		GameObject rightDir = spawnProjectile();
+    			GameObject leftProj = spawnProjectile();
+	    		GameObject rightProj = spawnProjectile();
 
-    			leftDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f));
-				leftDir.transform.localEulerAngles = new Vector3(0,0,-25);
-    			rightDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f));
-				rightDir.transform.localEulerAngles = new Vector3(0,0,25);
+    			leftProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f));
+				leftProj.transform.localEulerAngles = new Vector3(0,0,-25);
+    			rightProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f));
+				rightProj.transform.localEulerAngles = new Vector3(0,0,25);
     		}
         }
     }
@@ -234,23 +234,23 @@ public class Boss_10 : Enemy_Base {
 
 	IEnumerator action_dashFromSide(bool fromRight){
     	// Pick a spot to move to
-    	Vector3 v1;
+    	Vector3 fromPos;
 
     	// Move away from player first
-    	v1 = startPos + new Vector3((fromRight ? 1 : -1) * (GameControl.Instance.currentLevelDescriptor.levelWidth+2), 0,0);
+    	fromPos = startPos + new Vector3((fromRight ? 1 : -1) * (GameControl.Instance.currentLevelDescriptor.levelWidth+2), 0,0);
 
-    	Vector3 v2 = -(v1-startPos) + startPos;
+    	Vector3 toPos = -(fromPos-startPos) + startPos;
 
     	// Move into position for an attack
     	yield return StartCoroutine(action_moveToStartPos());
     	shouldShoot = false;
-    	yield return StartCoroutine(action_moveTo(v1));
+    	yield return StartCoroutine(action_moveTo(fromPos));
 
     	float oldROF = shootROF;	
     	shootROF = 0.2f;
 
     	shouldShoot = true;
-    	yield return StartCoroutine(action_moveTo(v2, 0.6f));
+    	yield return StartCoroutine(action_moveTo(toPos, 0.6f));
     	shootROF = oldROF;
 	}
 
@@ -263,8 +263,6 @@ public class Boss_10 : Enemy_Base {
 	}
 
 	IEnumerator action_rotateTo(float zang, float time){
-		float starting = transform.localEulerAngles.z;
-		
 		float accum = 0f;
 
 		while(true){
@@ -289,14 +287,14 @@ public class Boss_10 : Enemy_Base {
     
     IEnumerator action_stomp(float xpos){
     	// Stomp
-    	Vector3 rand = startPos + new Vector3(xpos, 0,0);
-    	yield return StartCoroutine(action_moveTo(rand));  
+    	Vector3 stompingPos = startPos + new Vector3(xpos, 0,0);
+    	yield return StartCoroutine(action_moveTo(stompingPos));  
     	shouldShoot = false;
-    	yield return StartCoroutine(action_moveTo(rand + new Vector3(0,1,0), 0.4f)); 
+    	yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0,1,0), 0.4f)); 
   		yield return new WaitForSeconds(0.1f);	
-  		yield return StartCoroutine(action_moveTo(rand + new Vector3(0,-8,0), 3)); 
+  		yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0,-8,0), 3)); 
   		yield return new WaitForSeconds(0.5f);	
-  		yield return StartCoroutine(action_moveTo(rand));  
+  		yield return StartCoroutine(action_moveTo(stompingPos));  
   		yield return new WaitForSeconds(0.5f);	
   		shouldShoot = true;
     }

@@ -59,14 +59,14 @@ public class Boss_2 : Enemy_Base {
       // to zero.
       proj.transform.localEulerAngles = Vector3.zero;
       if (shootType == ShootMode.SHOOT_TRIPLE) {
-        var leftDir = spawnProjectile();
-        var rightDir = spawnProjectile();
+        var leftProj = spawnProjectile();
+        var rightProj = spawnProjectile();
         // 225 degrees gives a direction of about (-0.707, -0.707), down and to the left; 315
         // degrees gives (0.707, -0.707), down and to the right.
-        leftDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(Mathf.PI *(225.0f / 180.0f)), Mathf.Sin(Mathf.PI *(225.0f / 180.0f)));
-        leftDir.transform.localEulerAngles = new Vector3 (0, 0, -25.0f);
-        rightDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(Mathf.PI *(315.0f / 180.0f)), Mathf.Sin(Mathf.PI *(315.0f / 180.0f)));
-        rightDir.transform.localEulerAngles = new Vector3 (0, 0, 25.0f);
+        leftProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(Mathf.PI *(225.0f / 180.0f)), Mathf.Sin(Mathf.PI *(225.0f / 180.0f)));
+        leftProj.transform.localEulerAngles = new Vector3 (0, 0, -25.0f);
+        rightProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(Mathf.PI *(315.0f / 180.0f)), Mathf.Sin(Mathf.PI *(315.0f / 180.0f)));
+        rightProj.transform.localEulerAngles = new Vector3 (0, 0, 25.0f);
       }
     }
   }
@@ -79,7 +79,7 @@ public class Boss_2 : Enemy_Base {
 
     GameObject proj = GetComponent<ObjectPoolContainer>().pool.requestObject();
     proj.transform.SetParent(GameControl.Instance.GameWorld_Projectiles.transform, false);
-    proj.transform.position = projectilemarker.transform.position;
+    proj.transform.position = projectilemarker.position;
     proj.SetActive(true);
     if (slowMotion) {
       proj.GetComponent<SimpleProjectileController>().movementSpeed = 6;
@@ -143,7 +143,7 @@ public class Boss_2 : Enemy_Base {
     var backPosition = transform.localPosition;
     // The integer overload of Random.Range excludes its upper bound, so this gives 5 to 9
     // bombardment passes.
-    var fightLength = Mathf.RoundToInt(Random.Range (5, 10));
+    var fightLength = Random.Range (5, 10);
     isInvincible = true;
     // Flies 20 units up while invincible. slowMotion is set only after this, so shots fired during
     // the climb still use the normal speed.
@@ -172,18 +172,18 @@ public class Boss_2 : Enemy_Base {
 
 
   IEnumerator action_fastBombardment() {
-    var edge = Random.Range(-3.0f, 4.0f);
+    var targetX = Random.Range(-3.0f, 4.0f);
     var ROF = Random.Range(0.4f, 0.7f);
     // The shoot loop reads shootROF only after its current wait ends, so a new rate applies from
     // the next shot.
     shootROF = ROF;
-    yield return StartCoroutine(action_moveTo(new Vector3(edge, transform.localPosition.y), 0.3f));        
+    yield return StartCoroutine(action_moveTo(new Vector3(targetX, transform.localPosition.y), 0.3f));        
     shootROF = 0.8f;
 
   }
 
   IEnumerator action_moveToStartPos() {
-    var fightLength = Mathf.RoundToInt(Random.Range (5, 10));
+    var fightLength = Random.Range (5, 10);
     timeCounter = 0;
     while (timeCounter < fightLength) {
      yield return StartCoroutine(action_moveTo(startPos, 0.5f));
@@ -292,7 +292,6 @@ public class Boss_2 : Enemy_Base {
   }
 
   IEnumerator action_rotateTo(float zang, float time) {
-    var starting = transform.localEulerAngles.z;
     var accum = 0.0f;
     while (true) {
       yield return new WaitForFixedUpdate();
@@ -311,17 +310,17 @@ public class Boss_2 : Enemy_Base {
   }
 
   IEnumerator action_stomp(float xpos) {
-    Vector3 rand = startPos + new Vector3(xpos, 0, 0);
-    yield return StartCoroutine(action_moveTo(rand, 0.5f));
+    Vector3 stompingPos = startPos + new Vector3(xpos, 0, 0);
+    yield return StartCoroutine(action_moveTo(stompingPos, 0.5f));
     shouldShoot = false;
-    yield return StartCoroutine(action_moveTo(rand + new Vector3(0,1,0), 0.4f));
+    yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0,1,0), 0.4f));
     yield return new WaitForSeconds(0.1f);
     // A fast drop of 8 units at six times normal speed, with shooting off until the boss climbs
     // back up.
-    yield return StartCoroutine(action_moveTo(rand + new Vector3(0,-8,0), 3f));
+    yield return StartCoroutine(action_moveTo(stompingPos + new Vector3(0,-8,0), 3f));
 
     yield return new WaitForSeconds(0.5f);
-    yield return StartCoroutine(action_moveTo(rand, 0.5f));
+    yield return StartCoroutine(action_moveTo(stompingPos, 0.5f));
     yield return new WaitForSeconds(0.5f);
     shouldShoot = true;
   }

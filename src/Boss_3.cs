@@ -87,7 +87,7 @@ public class Boss_3 : Enemy_Base {
         // Single mode fires at least every 0.5 s; a faster rate, such as the 0.2 set by
         // action_fastBombardment, is kept.
         shootROF = Mathf.Min(shootROF, 0.5f);
-        GameObject proj = spawnProjectile(listaDzialek[listaDzialek.Count-1],new Vector3(0,0,0),10f);
+        spawnProjectile(listaDzialek[listaDzialek.Count-1],new Vector3(0,0,0),10f);
       } 
 
       if (shootType == ShootMode.SHOOT_FULL) {
@@ -97,24 +97,24 @@ public class Boss_3 : Enemy_Base {
           if(i ==7) {
             continue;
           }
-          GameObject gun = spawnProjectile(listaDzialek[i],listaWektorowRotacji[i],10f);
-          gun.GetComponent<SimpleProjectileController>().movementDirection = kierunkiLotuPociskow[i];
+          GameObject projectile = spawnProjectile(listaDzialek[i],listaWektorowRotacji[i],10f);
+          projectile.GetComponent<SimpleProjectileController>().movementDirection = kierunkiLotuPociskow[i];
         }
       }
 
       if (shootType == ShootMode.SHOOT_TRIPLE) {
-        GameObject gun1 = spawnProjectile(listaDzialek[0],listaWektorowRotacji[0],10f);
-        GameObject gun7 = spawnProjectile(listaDzialek[6],listaWektorowRotacji[6],10f);
+        GameObject projectile1 = spawnProjectile(listaDzialek[0],listaWektorowRotacji[0],10f);
+        GameObject projectile7 = spawnProjectile(listaDzialek[6],listaWektorowRotacji[6],10f);
 
-        gun1.GetComponent<SimpleProjectileController>().movementDirection = kierunkiLotuPociskow[0];
-        gun7.GetComponent<SimpleProjectileController>().movementDirection = kierunkiLotuPociskow[6];
+        projectile1.GetComponent<SimpleProjectileController>().movementDirection = kierunkiLotuPociskow[0];
+        projectile7.GetComponent<SimpleProjectileController>().movementDirection = kierunkiLotuPociskow[6];
       }
     }
   }
 
   GameObject projectileDup;
 
-  GameObject spawnProjectile(Transform proj, Vector3 projRotation, float speed=10.0f) {
+  GameObject spawnProjectile(Transform gunMark, Vector3 projRotation, float speed=10.0f) {
     if (CarrotPrefs.isSfx) {
       CarrotSoundManager.Instance.playSFX(SoundList.unknown_shoot) ;
     }
@@ -122,7 +122,7 @@ public class Boss_3 : Enemy_Base {
     projectileDup = GetComponent<ObjectPoolContainer>().pool.requestObject();
     projectileDup.transform.SetParent(GameControl.Instance.GameWorld_Projectiles.transform, false);
 
-    projectileDup.transform.position = proj.transform.position;
+    projectileDup.transform.position = gunMark.position;
     projectileDup.SetActive(true);
     projectileDup.SendMessage ("OnProjectileShot");
     // The boss rotation is copied first, and the per-gun angle is then added on top of it.
@@ -189,18 +189,18 @@ public class Boss_3 : Enemy_Base {
     shootType = ShootMode.SHOOT_SINGLE;
     float barlength = gameBar.GetComponent<BoxCollider2D>().size.x;
     // The target x is a random point within the bar collider's width, centred on the bar.
-    float edge = gameBar.transform.position.x + Random.Range(-barlength/2, barlength/2);
+    float targetX = gameBar.transform.position.x + Random.Range(-barlength/2, barlength/2);
     shootROF = 0.2f;
-    yield return StartCoroutine(action_moveTo(new Vector3(edge, startPos.y), 0.8f));
+    yield return StartCoroutine(action_moveTo(new Vector3(targetX, startPos.y), 0.8f));
     shootROF = 0.5f;
   }
 
   IEnumerator action_slowMassiveBombardment() {
     shootType = ShootMode.SHOOT_TRIPLE;
     float barlength = gameBar.GetComponent<BoxCollider2D>().size.x;
-    float edge = gameBar.transform.position.x + Random.Range(-barlength/2, barlength/2);
+    float targetX = gameBar.transform.position.x + Random.Range(-barlength/2, barlength/2);
     shootROF = 0.2f;
-    yield return StartCoroutine(action_moveTo(new Vector3(edge, startPos.y), 0.1f));
+    yield return StartCoroutine(action_moveTo(new Vector3(targetX, startPos.y), 0.1f));
     shootROF = 0.5f;
   }
 

@@ -68,7 +68,7 @@ public class Boss_4 : Enemy_Base {
 	
 	void startTweeningBodyParts() {
 		// -1 loops forever, so these tweens keep running until KillTweens stops them.
-		Glowa.DORotate (new Vector3 (Glowa.transform.localRotation.x, Glowa.transform.localRotation.y, -65), 3, RotateMode.Fast).SetLoops (-1, LoopType.Yoyo);
+		Glowa.DORotate (new Vector3 (Glowa.localRotation.x, Glowa.localRotation.y, -65), 3, RotateMode.Fast).SetLoops (-1, LoopType.Yoyo);
 		Skrzydla.DOShakeRotation (3, 60, 15, 20).SetLoops (-1, LoopType.Incremental);
 	}
 	
@@ -116,18 +116,18 @@ public class Boss_4 : Enemy_Base {
 			proj.transform.localEulerAngles = Vector3.zero;
 			
 			if (shootType == ShootMode.SHOOT_TRIPLE) {
-				GameObject leftDir = spawnProjectile();
-				GameObject rightDir = spawnProjectile();
+				GameObject leftProj = spawnProjectile();
+				GameObject rightProj = spawnProjectile();
 				
 				// 245° and 295° lie 25° either side of straight down (270°). The sprite tilts by
 				// -25/+25 to match its direction.
 				float leftangle = 245 * Mathf.Deg2Rad;
-				leftDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos (leftangle), Mathf.Sin (leftangle)); 
-				leftDir.transform.localEulerAngles = new Vector3(0,0,-25);
+				leftProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos (leftangle), Mathf.Sin (leftangle)); 
+				leftProj.transform.localEulerAngles = new Vector3(0,0,-25);
 				
 				float rightangle = 295 * Mathf.Deg2Rad;
-				rightDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos (rightangle), Mathf.Sin (rightangle)); 
-				rightDir.transform.localEulerAngles = new Vector3(0,0,25);
+				rightProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos (rightangle), Mathf.Sin (rightangle)); 
+				rightProj.transform.localEulerAngles = new Vector3(0,0,25);
 				
 			}
 		}
@@ -136,14 +136,14 @@ public class Boss_4 : Enemy_Base {
 	GameObject spawnProjectile() {
 		// The integer Random.Range excludes its maximum, so rand is 1..19 and a mine is dropped on
 		// about 1 in 19 shots.
-		int rand = Mathf.RoundToInt (UnityEngine.Random.Range (1, 20));
+		int rand = UnityEngine.Random.Range (1, 20);
 		GameObject proj = GetComponent<ObjectPoolContainer>().pool.requestObject();
 		
 		proj.transform.SetParent(GameControl.Instance.GameWorld_Projectiles.transform, false);
 		
 		// The projectile is placed after reparenting, so it starts at the marker's world position
 		// whatever the new parent is.
-		proj.transform.position = projectilemarker.transform.position;
+		proj.transform.position = projectilemarker.position;
 		if( rand == 1){
 				//Dodaj mine
 			proj.tag = "MINE";
@@ -303,7 +303,6 @@ public class Boss_4 : Enemy_Base {
 	}
 	
 	IEnumerator action_rotateTo(float zang, float time) {
-		float starting = transform.localEulerAngles.z;
 		float accum = 0f ;
 		while (true) {
 			yield return new WaitForFixedUpdate();
@@ -321,8 +320,8 @@ public class Boss_4 : Enemy_Base {
 	}
 	
 	IEnumerator action_stomp(float xpos) {
-		Vector3 rand = startPos + new Vector3 (xpos, 0, 0);
-		yield return StartCoroutine (action_moveTo (rand));
+		Vector3 stompingPos = startPos + new Vector3 (xpos, 0, 0);
+		yield return StartCoroutine (action_moveTo (stompingPos));
 		
 		if (CarrotPrefs.isSfx){
 			CarrotSoundManager.Instance.playSFX (12);
@@ -332,14 +331,14 @@ public class Boss_4 : Enemy_Base {
 		shouldShoot = false;
 		
 		//move up
-		yield return StartCoroutine (action_moveTo (rand + new Vector3 (0,1), 0.4f));
+		yield return StartCoroutine (action_moveTo (stompingPos + new Vector3 (0,1), 0.4f));
 		yield return new WaitForSeconds (0.1f);
 		// Slams 8 units down at multiplier 3, which is 10.5 units/s with the default tick.
-		yield return StartCoroutine (action_moveTo (rand + new Vector3 (0,-8), 3f));
+		yield return StartCoroutine (action_moveTo (stompingPos + new Vector3 (0,-8), 3f));
 		
 		yield return new WaitForSeconds (0.5f);
 		
-		yield return StartCoroutine (action_moveTo (rand));
+		yield return StartCoroutine (action_moveTo (stompingPos));
 		
 		yield return new WaitForSeconds (0.5f);
 		

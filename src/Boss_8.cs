@@ -15,7 +15,7 @@ public class Boss_8 : Enemy_Base {
 	
 	//Referencje
 	private Transform projectilemarker;
-	private int tmpCount;
+	private int beamFrameCount;
 	
 	private Transform bossClone;
 	private Transform DzialoGlowne;
@@ -87,10 +87,10 @@ public class Boss_8 : Enemy_Base {
 	void Update(){
 		
 		if (shouldShoot) {
-			tmpCount ++;
+			beamFrameCount ++;
 			// Every 15th frame the active beams are flipped horizontally. This counts frames, so
 			// the flicker speed follows the frame rate.
-			if (tmpCount % 15 == 0) {
+			if (beamFrameCount % 15 == 0) {
 				foreach (Transform projectile in projectilesToShoot) {
 					projectile.localScale = new Vector3 (projectile.localScale.x * -1, projectile.localScale.y, projectile.localScale.z);
 				}
@@ -127,7 +127,7 @@ public class Boss_8 : Enemy_Base {
 		float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
 		proj.transform.rotation = Quaternion.AngleAxis (angle, Vector3.forward);
 		
-		proj.transform.position = projectilemarker.transform.position;
+		proj.transform.position = projectilemarker.position;
 		proj.SetActive (true);
 		proj.SendMessage ("OnProjectileShot");
 		
@@ -157,7 +157,7 @@ public class Boss_8 : Enemy_Base {
 		for (int i = 0; i < dziala.Count; i ++) {
 			// The integer range gives 0..2, so each cannon fires with a 1-in-3 chance. All five or
 			// none may be chosen.
-			int rand = Mathf.RoundToInt(UnityEngine.Random.Range(0, 3));
+			int rand = UnityEngine.Random.Range(0, 3);
 			if (rand == 0) {
 				dzialaToShoot.Add (dziala[i]);
 				kulkiToShoot.Add (kulki[i]);
@@ -242,7 +242,6 @@ public class Boss_8 : Enemy_Base {
 			foreach (Transform dzialo in dzialaToShoot) {
 				Transform projectile = projectilesToShoot[findDzialo(dzialo)];
 				
-				float w = projectile.GetComponent<RectTransform>().rect.width;
 				// The beam is scaled to span from the cannon down to the bar. For example, a
 				// 7-unit gap and a rect height of 1 give scaleY 7.
 				float newH = dzialo.position.y - gameBar.transform.position.y;

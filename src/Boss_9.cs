@@ -23,7 +23,7 @@ public class Boss_9 : Enemy_Base {
 	float shootROF = 2.5f;
 
 	bool laserShoot;
-	int tmpCount;
+	int beamFrameCount;
 
 	Transform DzialoGlowne;//pozycja konca lasera
 	Transform projectilemarker;
@@ -63,12 +63,12 @@ public class Boss_9 : Enemy_Base {
 
 	void Update() {
 		if (laserShoot) {
-			tmpCount++;
+			beamFrameCount++;
 			// Every 15 frames the beam sprite is mirrored horizontally and every 20 frames its
 			// discharge child vertically, which animates the beam with no extra frames.
-			if (tmpCount%15 == 0)
-				projectile.transform.localScale = new Vector3(projectile.transform.localScale.x * -1, projectile.transform.localScale.y, projectile.transform.localScale.z);
-			if (tmpCount%20 == 0)
+			if (beamFrameCount%15 == 0)
+				projectile.localScale = new Vector3(projectile.localScale.x * -1, projectile.localScale.y, projectile.localScale.z);
+			if (beamFrameCount%20 == 0)
 				projectile.FindChild("wyladowania").localScale = new Vector3(projectile.FindChild("wyladowania").localScale.x, projectile.FindChild("wyladowania").localScale.y * -1, projectile.FindChild("wyladowania").localScale.z);
 		}
 	}
@@ -94,7 +94,7 @@ public class Boss_9 : Enemy_Base {
 		for (int i = 0; i < 10; i++) {
 			if (i%2 == 0) {
 				kulki.gameObject.SetActive(true);
-				kulki.transform.localScale = new Vector3(kulki.transform.localScale.x * -1, kulki.transform.localScale.y * -1, kulki.transform.localScale.z);
+				kulki.localScale = new Vector3(kulki.localScale.x * -1, kulki.localScale.y * -1, kulki.localScale.z);
 			}
 			else kulki.gameObject.SetActive(false);
 			yield return new WaitForSeconds(0.1f);
@@ -103,7 +103,6 @@ public class Boss_9 : Enemy_Base {
 	}
 
 	IEnumerator shootRay() {
-		GameObject endBar = GameControl.Instance.getEndgameBarInstance();
 		if (laserShoot) {
 
 			// Beam length is the vertical gap from the cannon tip down to the bar; the scale is
@@ -147,16 +146,16 @@ public class Boss_9 : Enemy_Base {
 
 			//moje
 			if (shootType == ShootMode.SHOOT_TRIPLE) {
-				var leftDir = spawnProjectile();
-				var rightDir = spawnProjectile();
+				var leftProj = spawnProjectile();
+				var rightProj = spawnProjectile();
 
 				// Side shots fly at 4.276057 rad (about 245°) and 5.148721 rad (about 295°), 25°
 				// either side of straight down, and their sprites are tilted ±25° to match.
-				leftDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos((float)(4.276057)), Mathf.Sin((float)(4.276057))); //lewo 245'
-				leftDir.transform.localEulerAngles = new Vector3(0f, 0f, -25);
+				leftProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(4.276057f), Mathf.Sin(4.276057f)); //lewo 245'
+				leftProj.transform.localEulerAngles = new Vector3(0f, 0f, -25);
 
-				rightDir.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos((float)(5.148721)), Mathf.Sin((float)(5.148721))); //prawo 295' (5.148721)
-				rightDir.transform.localEulerAngles = new Vector3(0f, 0f, 25);
+				rightProj.GetComponent<SimpleProjectileController>().movementDirection = new Vector2(Mathf.Cos(5.148721f), Mathf.Sin(5.148721f)); //prawo 295' (5.148721)
+				rightProj.transform.localEulerAngles = new Vector3(0f, 0f, 25);
 			}
 
 		}
@@ -227,7 +226,7 @@ public class Boss_9 : Enemy_Base {
 	IEnumerator action_circularMoveIterable(Vector3 center, float radius, float speed, int resolution, int iteration) {
 		// Point number iteration of resolution evenly spaced points around the circle; iteration
 		// 25 of 100 lies at 90°.
-		float angle = (float)((360f / (float)resolution * (float)iteration) * Mathf.Deg2Rad);
+		float angle = 360f / resolution * iteration * Mathf.Deg2Rad;
 		Vector3 pos = center + new Vector3((float)Math.Cos(angle) * radius, (float)Math.Sin(angle) * radius, 0f);
 		yield return StartCoroutine(action_moveTo(pos, speed * 180f * Mathf.Deg2Rad, false));
 	}
@@ -299,7 +298,6 @@ public class Boss_9 : Enemy_Base {
 	}
 
 	IEnumerator action_rotateTo(float zang, float time) {
-		float starting = transform.localEulerAngles.z;
 		float accum = 0.0f;
 		while (true) {
 			yield return new WaitForFixedUpdate();
@@ -368,7 +366,7 @@ public class Boss_9 : Enemy_Base {
 			}
 		}
 		else {
-			pos = startPos + new UnityEngine.Vector3(UnityEngine.Random.Range (-0.3f, 0.3f), 0f, 0f);
+			pos = startPos + new Vector3(UnityEngine.Random.Range (-0.3f, 0.3f), 0f, 0f);
 			yield return StartCoroutine(action_moveTo(pos, 0.2f, true));
 			// Taken after centring, so the boss comes back to the centred point instead of where
 			// it began.

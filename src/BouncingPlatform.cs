@@ -35,7 +35,7 @@ public class BouncingPlatform : MonoBehaviour {
 		// A paused game ignores landings.
 		if (other.gameObject.tag == "Player" && !GameControl.isGamePaused) {
                  // Only the Y scale shakes, so the platform wobbles vertically.
-                 babel.transform.DOShakeScale(shakeDuration, new Vector3(0, shakeStrength, 0), shakevibration, shakeRandomness);
+                 babel.DOShakeScale(shakeDuration, new Vector3(0, shakeStrength, 0), shakevibration, shakeRandomness);
 			
 		}
 		

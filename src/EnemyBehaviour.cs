@@ -149,10 +149,10 @@ public class EnemyBehaviour : Enemy_Base
     {
         // The modulo binds only to initialOffset, not to the whole sum; the angle keeps growing,
         // which Cos and Sin handle.
-        float time = accumulator * (movementSpeed * 0.3f) + initialOffset % (2 * Mathf.PI);
+        float angle = accumulator * (movementSpeed * 0.3f) + initialOffset % (2 * Mathf.PI);
         Vector3 localPoint = new Vector3
-            (Mathf.Cos(time) * (movementRange),
-            (localStartPoint.y + Mathf.Sin(time) * (movementRange)),
+            (Mathf.Cos(angle) * (movementRange),
+            (localStartPoint.y + Mathf.Sin(angle) * (movementRange)),
              0
             );
         transform.localPosition = localPoint;
@@ -206,7 +206,7 @@ public class EnemyBehaviour : Enemy_Base
         if (CarrotPrefs.isSfx) CarrotSoundManager.Instance.playSFX(5);
         GameObject proj = this.GetComponent<ObjectPoolContainer>().pool.requestObject();
         proj.transform.SetParent(GameControl.Instance.GameWorld_Projectiles.transform, false);
-        proj.transform.position = projectilemarker.transform.position;
+        proj.transform.position = projectilemarker.position;
         proj.GetComponent<SimpleProjectileController>().movementSpeed = 5.0F;
         proj.SetActive(true);
         proj.SendMessage("OnProjectileShot");
@@ -264,7 +264,7 @@ public class EnemyBehaviour : Enemy_Base
         // Paths advance only while the game runs, so a pause does not make the enemy jump ahead.
         if (GameControl.isGamePaused) return;
 
-        accumulator += Time.fixedDeltaTime * movementSpeed * ((direction == true) ? 1 : -1);
+        accumulator += Time.fixedDeltaTime * movementSpeed * (direction ? 1 : -1);
 
         if (movement == MovementType.Horizontal)
             HorizontalMovement();

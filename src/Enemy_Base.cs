@@ -42,14 +42,14 @@ public class Enemy_Base : MonoBehaviour {
 	public bool voiceOnHit = true;
 	[HideInInspector]
 	public AudioSource bossSound;
-	bool once = false;
+	bool hitSoundPlaying = false;
 
 	public int explosionNum = 6;
 
 	public void addPoints4Kill() {
 		int points2add;
 
-		if (isBoss == true)
+		if (isBoss)
 			points2add = GameControl.Instance.myPlayer.currentSkin.Points4boss;
 		else
 			points2add = GameControl.Instance.myPlayer.currentSkin.Points4enemy;
@@ -60,7 +60,7 @@ public class Enemy_Base : MonoBehaviour {
 	public void addCoins4Kill() {
 		int coins2add;
 
-		if (isBoss == true)
+		if (isBoss)
 			coins2add = GameControl.Instance.myPlayer.currentSkin.Coins4boss;
 		else
 			coins2add = GameControl.Instance.myPlayer.currentSkin.Coins4enemy;
@@ -82,7 +82,7 @@ public class Enemy_Base : MonoBehaviour {
 		shaderSpritesDefault = Shader.Find("Sprites/Default");
 		shaderGUItext = Shader.Find("GUI/Text Shader");
 
-		if (voiceOnHit == true)
+		if (voiceOnHit)
 		if (GetComponent<AudioSource>() != null) 
 			bossSound = GetComponent<AudioSource>();
 	}
@@ -104,18 +104,18 @@ public class Enemy_Base : MonoBehaviour {
 	}
 
 	public IEnumerator playSound() {//moja zmiana
-		// The once flag stops a second hit sound from starting before the current clip has
+		// The hitSoundPlaying flag stops a second hit sound from starting before the current clip has
 		// finished.
-		if (bossSound != null && once == false) {
-			once = true;
+		if (bossSound != null && !hitSoundPlaying) {
+			hitSoundPlaying = true;
 			bossSound.Play();
 			yield return new WaitForSeconds(bossSound.clip.length);
-			once = false;
+			hitSoundPlaying = false;
 		}
 	}
 
 	public void whiteSprite() {
-		if (CarrotPrefs.isSfx == true)
+		if (CarrotPrefs.isSfx)
 			StartCoroutine(playSound());
 
 		// Swapping to the GUI text shader draws the sprite as a solid white shape; normalSprite
@@ -137,7 +137,7 @@ public class Enemy_Base : MonoBehaviour {
 		Vector3 pos;
 
 		if (BossExplosionEffect != null) {
-			if (CarrotPrefs.isSfx == true)
+			if (CarrotPrefs.isSfx)
 				CarrotSoundManager.Instance.playSFX(1);
 
 			boom = BossExplosionEffect.pool.requestObject();
@@ -166,7 +166,7 @@ public class Enemy_Base : MonoBehaviour {
 
 		// takeDamage is cleared at once, so rewards and the death sequence happen only once even
 		// if more hits arrive.
-		if (_HP < 1 && takeDamage == true) {
+		if (_HP < 1 && takeDamage) {
 			if (GameControl.isGameOver) return;
 			takeDamage = false;
 
@@ -174,10 +174,10 @@ public class Enemy_Base : MonoBehaviour {
 			addPoints4Kill();
 
 			// Gems are granted only while the level is not yet marked finished.
-			if (CarrotPrefs.GetIsFinished(GameControl.Instance.requestLevelName) == false)
+			if (!CarrotPrefs.GetIsFinished(GameControl.Instance.requestLevelName))
 				addGems4Kill();
 
-			if (isBoss == true) {
+			if (isBoss) {
 				MissionControl.Event("BossDefeated");
 				MyPlayer.addExpEnemy(XP);
 				GameControl.Instance.msg_GamePause(false);
@@ -194,9 +194,9 @@ public class Enemy_Base : MonoBehaviour {
 		while (true) {
 			yield return new WaitForFixedUpdate();
 
-			Vector3 n = center;
-			n.x += Mathf.Sin(Time.fixedTime*50.0f) * 0.4f;
-			transform.localPosition = n;
+			Vector3 shakePos = center;
+			shakePos.x += Mathf.Sin(Time.fixedTime*50.0f) * 0.4f;
+			transform.localPosition = shakePos;
 
 			// The boss shakes for 2 seconds, then fires explosionNum explosions 0.3 s apart (6 by
 			// default, about 1.8 s) before the level ends.

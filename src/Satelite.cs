@@ -29,18 +29,18 @@ public class Satelite : Enemy_Base {
 	Transform projectile;
 	Transform kulki;
 
-	int tmpCount;
+	int beamFrameCount;
 
 	void Update() {
 		// The shield is looked up again each frame and turns 75 degrees per second.
 		Transform shield = transform.FindChild("Shield");
-		shield.transform.Rotate(0, 0, 75*Time.deltaTime);
+		shield.Rotate(0, 0, 75*Time.deltaTime);
 
 		if (shouldShoot) {
-			tmpCount++;
-			if (tmpCount%15 == 0)
-				projectile.transform.localScale = new Vector3(projectile.transform.localScale.x * -1, projectile.transform.localScale.y, projectile.transform.localScale.z);
-			if (tmpCount%20 == 0)
+			beamFrameCount++;
+			if (beamFrameCount%15 == 0)
+				projectile.localScale = new Vector3(projectile.localScale.x * -1, projectile.localScale.y, projectile.localScale.z);
+			if (beamFrameCount%20 == 0)
 				projectile.FindChild("wyladowania").localScale = new Vector3(projectile.FindChild("wyladowania").localScale.x * -1, projectile.FindChild("wyladowania").localScale.y, projectile.FindChild("wyladowania").localScale.z);
 		}
 	}
@@ -84,7 +84,7 @@ public class Satelite : Enemy_Base {
 	}
 
 	IEnumerator play_sound() {
-		if (CarrotPrefs.isSfx == true) {
+		if (CarrotPrefs.isSfx) {
 			// Picks sound id 13 or 14; the upper bound of an int Range is excluded.
 			int id = UnityEngine.Random.Range (13, 15);
 			CarrotSoundManager.Instance.playSFX (id);
@@ -167,11 +167,11 @@ public class Satelite : Enemy_Base {
 			// collider; scale is that divided by the unscaled sprite height.
 			float newH = (transform.position.y + gameObject.GetComponent<SpriteRenderer>().bounds.size.y / 2) - ((endBar.GetComponent<BoxCollider2D>()).transform.position.y + (endBar.GetComponent<BoxCollider2D>()).bounds.size.y);
 			float scaleY = newH / projectile.GetComponent<RectTransform>().rect.height;
-			projectile.transform.localScale = new Vector3(projectile.transform.localScale.x, scaleY, projectile.transform.localScale.z);
+			projectile.localScale = new Vector3(projectile.localScale.x, scaleY, projectile.localScale.z);
 			
 			// The beam centre sits halfway between the boss and the bar, so a centre-pivoted
 			// sprite covers the whole gap.
-			projectile.transform.position = new Vector3(projectile.position.x, (transform.position.y + endBar.transform.position.y)/2, projectile.position.z);
+			projectile.position = new Vector3(projectile.position.x, (transform.position.y + endBar.transform.position.y)/2, projectile.position.z);
 			yield return new WaitForSeconds(0.01f);
 		}
 	}
@@ -180,7 +180,7 @@ public class Satelite : Enemy_Base {
 		for (int i = 0; i < 10; i++) {
 			if (i%2 == 0) {
 				kulki.gameObject.SetActive(true);
-				kulki.transform.localScale = new Vector3(kulki.transform.localScale.x * -1, kulki.transform.localScale.y * -1, kulki.transform.localScale.z);
+				kulki.localScale = new Vector3(kulki.localScale.x * -1, kulki.localScale.y * -1, kulki.localScale.z);
 			}
 			else kulki.gameObject.SetActive(false);
 			yield return new WaitForSeconds(0.1f);

@@ -239,7 +239,7 @@ public class WorldGenerator : MonoBehaviour
                 if ((currentY <= i.objectMaximumHeight) || (i.objectMaximumHeight == 0))
                 {
                     //check if current generated element type is "blocked"
-                    if(i.isLocked == true)
+                    if(i.isLocked)
                     {
                         continue;
                     }
@@ -485,7 +485,7 @@ public class WorldGenerator : MonoBehaviour
                 }
             }
         }
-        if(objectGenerated == false)
+        if(!objectGenerated)
         {
             Debug.Log("WARNING. No object generated in step");
         }

@@ -138,7 +138,7 @@ public class Zeus : Enemy_Base {
             GetComponent<Animator>().Play("ZeusAnimation", -1, 0);
             // This wait lines the shot up with the attack animation.
             yield return new WaitForSeconds(0.433f);
-            GameObject proj = spawnProjectile(transform.localPosition + new Vector3((facingRight ? 1.3f : -1.3f), -0.35f, 0.0f));
+            spawnProjectile(transform.localPosition + new Vector3((facingRight ? 1.3f : -1.3f), -0.35f, 0.0f));
             yield return new WaitForSeconds(0.500f);
         }
 	}
