@@ -34,9 +34,9 @@ public class BossController : MonoBehaviour {
  
 		yield return new WaitForSeconds(2f);
 
-		boss = Instantiate(bossTemplate, Vector3.zero, Quaternion.identity) as GameObject;
+		boss = Instantiate(bossTemplate, Vector3.zero, Quaternion.identity);
 		boss.transform.SetParent(transform.Find("/GameWorld/Enemies"), true);
-		boss.transform.localPosition = new Vector3(0 + moveX, playerH + 7 + moveY, 0);
+		boss.transform.localPosition = new Vector3(moveX, playerH + 7 + moveY, 0);
         // Invincible through the spawn delay; damage is enabled again only after a further 2
         // seconds.
         boss.GetComponent<Enemy_Base>().isInvincible = true;

@@ -24,7 +24,7 @@ public class CarrotClickableItemsFiller : MonoBehaviour {
 		// Rows are reused; those beyond the list are hidden.
 		for (int i = 0; i < scores.Count || i < rows.Count; i++) {
 			if (i == rows.Count) {
-				GameObject row = (GameObject)Instantiate(itemTemplate);
+				GameObject row = Instantiate(itemTemplate);
 				row.transform.SetParent(transform, false);
 				row.transform.localPosition = new Vector3(0, -i * listScrollRect.itemHeight, 0);
 				rows.Add(row);

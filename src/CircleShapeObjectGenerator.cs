@@ -31,11 +31,11 @@ public class CircleShapeObjectGenerator : MonoBehaviour {
 			}
 		}
 
-		float outerSize = Random.Range(minimumRadius, maximumRadius);
+		float radius = Random.Range(minimumRadius, maximumRadius);
 
 		// Skips the step without moving currentY when the ring plus gap would reach 95% of the
 		// level height; e.g. levelHeight 100 stops rings whose top would hit 95.
-		if(msg.gen.currentY + (outerSize*2) + msg.gen.settings.objectGapHeight>= msg.gen.settings.levelHeight*.95f) return;
+		if(msg.gen.currentY + (radius*2) + msg.gen.settings.objectGapHeight>= msg.gen.settings.levelHeight*.95f) return;
 
 		// Random.Range with ints excludes the maximum, so the count runs from minimumAmmount to
 		// maximumAmmount-1 (4..9 with the defaults).
@@ -45,27 +45,27 @@ public class CircleShapeObjectGenerator : MonoBehaviour {
 
 		if(ammount!=0) {
 			// Angles are in radians, e.g. 4 platforms give a step of about 1.571.
-			float angleStep = (2 * Mathf.PI)/(float)ammount;
+			float angleStep = (2 * Mathf.PI)/ammount;
 			// The start angle is drawn from 0..360 but used as radians by Cos/Sin in the fixed
 			// case; in the spinning case it is handed to initialOffset unchanged.
 			float startAngle = randomRotationStart?Random.Range(0f,360f):0;
 			for(int i =0;i<ammount;i++) {
 
-				GameObject go = (GameObject)pool.requestObject();
+				GameObject go = pool.requestObject();
 				go.transform.SetParent(GameControl.Instance.GameWorld_Platforms.transform, false);
 
 
 				if(rotate) {
 					// A spinning platform is placed at the ring centre; PlatformMovementBehaviour
 					// supplies the circular offset using movementRange as the radius.
-					go.transform.localPosition = new Vector3(0, msg.gen.currentY + outerSize, 0);
+					go.transform.localPosition = new Vector3(0, msg.gen.currentY + radius, 0);
 					// Pooled objects may already carry the behaviour from an earlier use, so it is
 					// added only if absent.
 					if(go.GetComponent<PlatformMovementBehaviour>()==null) go.AddComponent<PlatformMovementBehaviour>();
 					PlatformMovementBehaviour behaviour = go.GetComponent<PlatformMovementBehaviour>();
 					behaviour.movement = PlatformMovementBehaviour.MovementType.Circular;
 					behaviour.initialOffset = startAngle;
-					behaviour.movementRange = outerSize;
+					behaviour.movementRange = radius;
 					behaviour.movementSpeed = rotationSpeed * (randomRotationDirection?dir:1);
 					behaviour.randomOffset = false;
 					behaviour.destroyComponentOnGC = true;
@@ -73,9 +73,9 @@ public class CircleShapeObjectGenerator : MonoBehaviour {
 				go.SetActive(true);
 					behaviour.gameObject.SendMessage("OnGeneratorSpawn", msg.gen);
 				}else{
-					// Fixed platforms sit on a circle of radius outerSize whose bottom touches
+					// Fixed platforms sit on a circle of that radius whose bottom touches
 					// currentY.
-					Vector3 puckPosition = new Vector3(Mathf.Cos(startAngle) * (outerSize), msg.gen.currentY + outerSize + Mathf.Sin(startAngle) * (outerSize), 0);
+					Vector3 puckPosition = new Vector3(Mathf.Cos(startAngle) * (radius), msg.gen.currentY + radius + Mathf.Sin(startAngle) * (radius), 0);
 					go.transform.localPosition = puckPosition;
 			go.SetActive(true);
 				}
@@ -83,7 +83,7 @@ public class CircleShapeObjectGenerator : MonoBehaviour {
 			}
 		}
 		// Runs even when the count is 0, so an empty ring still reserves its height.
-		msg.gen.currentY += (outerSize*2) + msg.gen.settings.objectGapHeight;
+		msg.gen.currentY += (radius*2) + msg.gen.settings.objectGapHeight;
 	}
 
 	void OnDrawGizmosSelected() {
@@ -106,7 +106,7 @@ public class CircleShapeObjectGenerator : MonoBehaviour {
 		int ammount = Random.Range(minimumAmmount, maximumAmmount);
 
 		if(ammount==0) return;
-		float angleStep = (2 * Mathf.PI)/(float)ammount;
+		float angleStep = (2 * Mathf.PI)/ammount;
 		float startAngle = 0;
 
 		Gizmos.color = Color.red;

@@ -28,7 +28,7 @@ public class ControlModeOverlay : MonoBehaviour {
             infografika.sprite = grafikaButtons;
             buttonsText.gameObject.SetActive(true);
             tiltText.gameObject.SetActive(false);
-            arrows.gameObject.SetActive(true);
+            arrows.SetActive(true);
             // The DOTweenAnimation must exist and hold ids "buttons" and "tilt".
             infografika.GetComponent<DOTweenAnimation>().DOPlayById("buttons");
         }
@@ -38,7 +38,7 @@ public class ControlModeOverlay : MonoBehaviour {
             infografika.sprite = grafikaTilt;
             tiltText.gameObject.SetActive(true);
             buttonsText.gameObject.SetActive(false);
-            arrows.gameObject.SetActive(false);
+            arrows.SetActive(false);
             infografika.GetComponent<DOTweenAnimation>().DOPlayById("tilt");
         }
     }

@@ -30,7 +30,7 @@ public class CustomObjectGenerator : MonoBehaviour {
 
 		if(!usePools) {
 			//no pool used - pass to children directly
-			GameObject o = Instantiate(gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject o = Instantiate(gameObject, Vector3.zero, Quaternion.identity);
 			o.transform.localPosition  = new Vector3(candidateX, gen.currentY, 0);
 			while (o.transform.childCount > 0) {
 				Transform child = o.transform.GetChild(0);
@@ -45,10 +45,10 @@ public class CustomObjectGenerator : MonoBehaviour {
 
 					if(!child.gameObject.GetComponent<ObjectPoolPointer>().ptr) Debug.Log("pointer null");
 					if(child.gameObject.GetComponent<ObjectPoolPointer>().ptr.GetComponent<ObjectPoolContainer>().pool==null) Debug.Log("pool uninitialized");
-					GameObject o = (GameObject)child.gameObject.GetComponent<ObjectPoolPointer>().ptr.GetComponent<ObjectPoolContainer>().pool.requestObject();
+					GameObject o = child.gameObject.GetComponent<ObjectPoolPointer>().ptr.GetComponent<ObjectPoolContainer>().pool.requestObject();
 					o.transform.SetParent(GameControl.Instance.GameWorld_Platforms.transform, true);
 					o.transform.localPosition = new Vector3(candidateX, gen.currentY, 0);
-					o.gameObject.SetActive(true);
+					o.SetActive(true);
 				}
 			}
 

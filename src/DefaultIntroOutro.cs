@@ -38,7 +38,7 @@ public class DefaultIntroOutro : MonoBehaviour {
 	/// which may be null, replaces the bar's own sprite.
 	/// </summary>
 	protected void gameplaySpawnStartBar(Sprite customSprite, GameObject customStartBar){
-		GameObject startBarObj = (GameObject)Instantiate (gameTemplates.getInfiniteBarTemplate (), Vector3.zero, Quaternion.identity);
+		GameObject startBarObj = Instantiate (gameTemplates.getInfiniteBarTemplate (), Vector3.zero, Quaternion.identity);
 		// The "End" child is hidden on the start bar and shown on the end bar.
 		startBarObj.transform.FindChild ("End").gameObject.SetActive (false);
 		
@@ -62,20 +62,20 @@ public class DefaultIntroOutro : MonoBehaviour {
 	}
 
 	protected void gameplaySpawnEndBar(float ypos, Sprite customSprite, GameObject customEndBar){
-		GameObject startBarObj = (GameObject)Instantiate (gameTemplates.getInfiniteBarTemplate (), Vector3.zero, Quaternion.identity);
-		startBarObj.transform.FindChild ("End").gameObject.SetActive (true);
+		GameObject endBarObj = Instantiate (gameTemplates.getInfiniteBarTemplate (), Vector3.zero, Quaternion.identity);
+		endBarObj.transform.FindChild ("End").gameObject.SetActive (true);
 		
 		if (customSprite == null && customEndBar != null) {
-			startBarObj.GetComponent<SpriteRenderer> ().sprite = null;
-			customEndBar.transform.SetParent (startBarObj.transform);
+			endBarObj.GetComponent<SpriteRenderer> ().sprite = null;
+			customEndBar.transform.SetParent (endBarObj.transform);
 		} else {
-			startBarObj.GetComponent<SpriteRenderer> ().sprite = customSprite;
+			endBarObj.GetComponent<SpriteRenderer> ().sprite = customSprite;
 		}
 		
-		startBarObj.SetActive (true);
-		startBarObj.transform.SetParent (GameControl.Instance.GameWorld_Platforms.transform, false);
-		endgameBar = startBarObj;
-		startBarObj.transform.localPosition = new Vector3 (0, ypos, 0);
+		endBarObj.SetActive (true);
+		endBarObj.transform.SetParent (GameControl.Instance.GameWorld_Platforms.transform, false);
+		endgameBar = endBarObj;
+		endBarObj.transform.localPosition = new Vector3 (0, ypos, 0);
 		gameControl.endgameBar = endgameBar;
 	}
 

@@ -21,7 +21,7 @@ public class GameCamera : MonoBehaviour {
         kamerka = this.GetComponent<Camera>();
         // Screen height over width times aspectRatioMod keeps a fixed visible width across aspect
         // ratios.
-        kamerka.orthographicSize = (float)Screen.height/(float)Screen.width*aspectRatioMod;
+        kamerka.orthographicSize = (float)Screen.height/Screen.width*aspectRatioMod;
     }
 
     void FixedUpdate() {
@@ -54,19 +54,17 @@ public class GameCamera : MonoBehaviour {
     //ustawia aktualna pozycje kamery
     public void setPositionToDestinationTarget() {
         if(target){
-            Vector3 destination = calculateDestinationForTarget();
-            transform.position = destination;
+            transform.position = calculateDestinationForTarget();
         }
     }
     public void setPositionToDestinationTargetPos() {
-        Vector3 destination = calculateDestinationForTargetPos();
-        transform.position = destination;
+        transform.position = calculateDestinationForTargetPos();
     }
     public Vector3 calculateDestinationForTargetPos() {
         var coord = kamerka.WorldToViewportPoint(targetPos);
         // Offset from the view's centre to targetPos; adding it centres the view on the point.
-        var vector = targetPos - Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, coord.z));
-        var result = transform.position + vector;
+        var offset = targetPos - Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.5f, coord.z));
+        var result = transform.position + offset;
 
         result.x = 0;
 
@@ -76,19 +74,19 @@ public class GameCamera : MonoBehaviour {
 
     //funkcja zwracajaca pozycje kamery w zaleznosci od aktualnej pozycji obiektu
     public Vector3 calculateDestinationForTarget() {
-        Vector3 targetPos = target.position;
+        Vector3 followPos = target.position;
 
         if (!disableConstraints) {
             // Clamping the target height keeps the camera from showing below the start floor.
-            targetPos.y = Mathf.Max(2.82f, targetPos.y);
+            followPos.y = Mathf.Max(2.82f, followPos.y);
 
         }
 
 
-        var coord = kamerka.WorldToViewportPoint(targetPos);
+        var coord = kamerka.WorldToViewportPoint(followPos);
         // Places the target at 27% of the view height, so more space shows above the player.
-        var vector = targetPos - Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.27f, coord.z));
-        var result = transform.position + vector;
+        var offset = followPos - Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 0.27f, coord.z));
+        var result = transform.position + offset;
 
         result.x = 0;
 

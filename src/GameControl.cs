@@ -154,7 +154,7 @@ public class GameControl:MonoBehaviour
 	public static void clean(GameObject obj)
 	{
 		ObjectGCMarker marker = obj.GetComponent<ObjectGCMarker>();
-		if (marker && !(marker.parentPool==null))
+		if (marker && marker.parentPool!=null)
 		{
 			marker.parentPool.retireObject(obj);
 			return;
@@ -180,9 +180,9 @@ public class GameControl:MonoBehaviour
 	{
 		// Skin and weapon are applied before activation and before OnPlayerSpawn is broadcast, so
 		// the receivers see them already set.
-		playerInstance = (GameObject)Instantiate(gameTemplates.getPlayerTemplate(),Vector3.zero,Quaternion.identity);
+		playerInstance = Instantiate(gameTemplates.getPlayerTemplate(),Vector3.zero,Quaternion.identity);
 
-		myPlayer = (playerInstance.GetComponent<MyPlayer>()) as MyPlayer;
+		myPlayer = playerInstance.GetComponent<MyPlayer>();
 		myPlayer.reachedEnd=false;
 		applySkinToPlayer(playerInstance,requestSkinName);
 		applyWeaponToPlayer(playerInstance,requestWeaponName);
@@ -211,11 +211,11 @@ public class GameControl:MonoBehaviour
 		// and layer so it collides as part of the player.
 		foreach(Transform child in skindesc.gameObject.transform)
 		{
-			GameObject trsk = Instantiate(child.gameObject,child.localPosition,child.rotation) as GameObject;
-			trsk.transform.SetParent(ply.transform,false);
-			trsk.SetActive(true);
-			trsk.tag="Player";
-			trsk.layer=LayerMask.NameToLayer("Player");	//for the sake of armor
+			GameObject skinPart = Instantiate(child.gameObject,child.localPosition,child.rotation);
+			skinPart.transform.SetParent(ply.transform,false);
+			skinPart.SetActive(true);
+			skinPart.tag="Player";
+			skinPart.layer=LayerMask.NameToLayer("Player");	//for the sake of armor
 		}
 	}
 
@@ -268,12 +268,12 @@ public class GameControl:MonoBehaviour
 
 	private void gampelaySpawnCleanupBar()
 	{
-		GameObject clb = (GameObject)Instantiate(gameTemplates.getEndgameBarTemplate(),new Vector3(0f,-90,0f),Quaternion.identity);
-		clb.layer=LayerMask.NameToLayer("GarbageCollector");
-		clb.transform.SetParent(GameObject.Find("/GameWorld").transform,false);
+		GameObject cleanupBar = Instantiate(gameTemplates.getEndgameBarTemplate(),new Vector3(0f,-90,0f),Quaternion.identity);
+		cleanupBar.layer=LayerMask.NameToLayer("GarbageCollector");
+		cleanupBar.transform.SetParent(GameObject.Find("/GameWorld").transform,false);
 
-		clb.GetComponent<EndgameBarMovement>().followedObject=camera.gameObject;
-		clb.SetActive(true);
+		cleanupBar.GetComponent<EndgameBarMovement>().followedObject=camera.gameObject;
+		cleanupBar.SetActive(true);
 	}
 	
 	private void gameplaySetupCamera()
@@ -301,7 +301,7 @@ public class GameControl:MonoBehaviour
 		
 		foreach(ParallaxBackground bgp in backgrounds)
 		{
-			GameObject bgs = (GameObject)Instantiate(bgp.gameObject,Vector3.zero,Quaternion.identity);
+			GameObject bgs = Instantiate(bgp.gameObject,Vector3.zero,Quaternion.identity);
 			bgs.transform.SetParent(parent,false);
 			bgs.SetActive(true);
 			bgs.GetComponent<ParallaxBackground>().initializeForLevelPercent(0);
@@ -311,7 +311,7 @@ public class GameControl:MonoBehaviour
 		
 		foreach(ParallaxBackgroundPatterned bgp in backgroundsPatterns)
 		{
-			GameObject pbg = Instantiate(bgp.gameObject) as GameObject;
+			GameObject pbg = Instantiate(bgp.gameObject);
             pbg.transform.SetParent(parent, false);
 			// Even level numbers use the folder of the odd number below them. Level 4 loads from
 			// backgrounds/3/, and level 3 also uses 3.
@@ -380,7 +380,7 @@ public class GameControl:MonoBehaviour
 		pauseButton.SetActive(false);
 		Loading.SetActive(false);
 		
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		
 		isGamePaused=false;
 		isGameOver=false;
@@ -584,7 +584,7 @@ public class GameControl:MonoBehaviour
 
 					BossController bossControler=gameTemplates.getBossfightController(requestLevelName);
 					
-					GameObject bossInstance=(GameObject)Instantiate(bossControler.gameObject,Vector3.zero,Quaternion.identity) as GameObject;
+					GameObject bossInstance=Instantiate(bossControler.gameObject,Vector3.zero,Quaternion.identity);
 					bossControler=bossInstance.GetComponent<BossController>();
 					// Parented with world position kept (true), unlike the other objects placed
 					// here.
@@ -690,7 +690,7 @@ public class GameControl:MonoBehaviour
 		if(progressPercent>=0.4f && !lock40checkPoint)
 		{
 			lock40checkPoint=true;
-			checkpointBar = (GameObject)Instantiate(gameTemplates.getCheckpointBar(),Vector3.zero,Quaternion.identity);
+			checkpointBar = Instantiate(gameTemplates.getCheckpointBar(),Vector3.zero,Quaternion.identity);
 			checkpointBar.transform.SetParent(GameWorld_Platforms.transform,true);
 			checkpointBar.transform.localPosition=new Vector3(-7,currentLevelDescriptor.levelHeight/2,0);
 

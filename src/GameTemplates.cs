@@ -84,15 +84,15 @@ public class GameTemplates : MonoBehaviour {
 	/// path gives an empty list.
 	/// </summary>
 	public List<T> getGenericList<T>(string path){
-		Transform lt = transform.Find (path);
-		if (lt) {
-			T[] components = lt.GetComponentsInChildren<T>();
+		Transform root = transform.Find (path);
+		if (root) {
+			T[] components = root.GetComponentsInChildren<T>();
 			List<T> list = new List<T>();
-			MonoBehaviour tempmb = null;
+			MonoBehaviour behaviour = null;
 			foreach(T c in components){
 				// Components that are not MonoBehaviours fail this cast and are skipped.
-				tempmb = c as MonoBehaviour;
-				if(tempmb && tempmb.transform.parent == lt)
+				behaviour = c as MonoBehaviour;
+				if(behaviour && behaviour.transform.parent == root)
 					list.Add(c);
 			}
 			return list;

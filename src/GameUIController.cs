@@ -219,11 +219,11 @@ public class GameUIController : MonoBehaviour {
 	/// </summary>
 	IEnumerator anim_pickNextMention(){
 		List<GameControl.EndgameMentions> mentions = GameControl.Instance.mentions;
-		GameControl.EndgameMentions m = mentions [mentions.Count - 1];
+		GameControl.EndgameMentions mention = mentions [mentions.Count - 1];
 
-		UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Name").GetComponent<Text> ().text = m.title;
-		if (m.image) {
-			UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Image").GetComponent<Image> ().sprite = m.image;
+		UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Name").GetComponent<Text> ().text = mention.title;
+		if (mention.image) {
+			UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Image").GetComponent<Image> ().sprite = mention.image;
 			UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Image").gameObject.SetActive(true);
 		}else{
 			UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Image").gameObject.SetActive(false);
@@ -231,16 +231,16 @@ public class GameUIController : MonoBehaviour {
 
 		// A "0" placeholder is shown when the number will animate so the text keeps its layout
 		// before counting starts.
-		UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Text").GetComponent<Text> ().text = m.stringPrefix + (m.animateNumber ? "0" : string.Empty) + m.stringSuffix;
+		UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Text").GetComponent<Text> ().text = mention.stringPrefix + (mention.animateNumber ? "0" : string.Empty) + mention.stringSuffix;
 
 		yield return StartCoroutine (anim_mentionShow ());
 
-		if (m.animateNumber) {
+		if (mention.animateNumber) {
 			yield return new WaitForSeconds (0.5f);
-			yield return StartCoroutine(anim_animateNumber (UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Text").GetComponent<Text> (), m, 1f));
+			yield return StartCoroutine(anim_animateNumber (UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Text").GetComponent<Text> (), mention, 1f));
 			yield return new WaitForSeconds (2f);
 		} else {
-			UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Text").GetComponent<Text> ().text = m.stringPrefix + m.stringSuffix;
+			UICanvas.gameObject.transform.Find ("GameOverScreen/Mention/Text").GetComponent<Text> ().text = mention.stringPrefix + mention.stringSuffix;
 			yield return new WaitForSeconds (2f);
 		}
 		yield return StartCoroutine (anim_mentionHide ());

@@ -110,8 +110,7 @@ public class LevelDescriptor : MonoBehaviour
 
 	public void infinityInitialize()
 	{
-		RandomElementDescriptor[] generatorElements = GeneratorElements;
-		foreach (RandomElementDescriptor randomElementDescriptor in generatorElements)
+		foreach (RandomElementDescriptor randomElementDescriptor in GeneratorElements)
 		{
 			randomElementDescriptor.objectMaximumHeight = 0f;
 		}
@@ -119,8 +118,7 @@ public class LevelDescriptor : MonoBehaviour
 
 	public void increaseEnemies()
 	{
-		RandomElementDescriptor[] generatorElements = GeneratorElements;
-		foreach (RandomElementDescriptor randomElementDescriptor in generatorElements)
+		foreach (RandomElementDescriptor randomElementDescriptor in GeneratorElements)
 		{
 			if (randomElementDescriptor.Type == RandomElementDescriptor.ElementType.Enemy)
 			{
@@ -133,8 +131,7 @@ public class LevelDescriptor : MonoBehaviour
 
 	public void checkEnemies()
 	{
-		RandomElementDescriptor[] generatorElements = GeneratorElements;
-		foreach (RandomElementDescriptor randomElementDescriptor in generatorElements)
+		foreach (RandomElementDescriptor randomElementDescriptor in GeneratorElements)
 		{
 			if (randomElementDescriptor.Type == RandomElementDescriptor.ElementType.Enemy)
 			{
@@ -153,8 +150,7 @@ public class LevelDescriptor : MonoBehaviour
 	private void OnInitialize()
 	{
 		trueLevelHeight = levelHeight;
-		RandomElementDescriptor[] generatorElements = GeneratorElements;
-		foreach (RandomElementDescriptor randomElementDescriptor in generatorElements)
+		foreach (RandomElementDescriptor randomElementDescriptor in GeneratorElements)
 		{
 			if (randomElementDescriptor.poolptr == null)
 			{
@@ -171,8 +167,7 @@ public class LevelDescriptor : MonoBehaviour
 	public int calculateSumOfWeights()
 	{
 		sumOfWeights = 0;
-		RandomElementDescriptor[] generatorElements = GeneratorElements;
-		foreach (RandomElementDescriptor randomElementDescriptor in generatorElements)
+		foreach (RandomElementDescriptor randomElementDescriptor in GeneratorElements)
 		{
 			sumOfWeights += randomElementDescriptor.probabilityWeight;
 		}
@@ -181,38 +176,37 @@ public class LevelDescriptor : MonoBehaviour
 
 	public int calculateSumOfWeightsForHeight(float height)
 	{
-		int num = 0;
-		RandomElementDescriptor[] generatorElements = GeneratorElements;
-		foreach (RandomElementDescriptor randomElementDescriptor in generatorElements)
+		int weightSum = 0;
+		foreach (RandomElementDescriptor randomElementDescriptor in GeneratorElements)
 		{
 			if (!(height >= randomElementDescriptor.objectMinimumHeight) || (!(height <= randomElementDescriptor.objectMaximumHeight) && randomElementDescriptor.objectMaximumHeight != 0f) || randomElementDescriptor.isLocked)
 			{
 				continue;
 			}
-			num += randomElementDescriptor.probabilityWeight;
+			weightSum += randomElementDescriptor.probabilityWeight;
 		}
-		return num;
+		return weightSum;
 	}
 
 	private void OnDrawGizmosSelected()
 	{
 		Gizmos.color = Color.blue;
-		Gizmos.DrawLine(base.transform.position, base.transform.position + new Vector3(0f, levelHeight));
+		Gizmos.DrawLine(transform.position, transform.position + new Vector3(0f, levelHeight));
 		Gizmos.color = Color.red;
-		Gizmos.DrawLine(base.transform.position + new Vector3(0f - levelWidth, 0f), base.transform.position + new Vector3(levelWidth, 0f));
-		Gizmos.DrawLine(base.transform.position + new Vector3(0f - levelWidth, -1000f), base.transform.position + new Vector3(0f - levelWidth, 1000f));
-		Gizmos.DrawLine(base.transform.position + new Vector3(levelWidth, -1000f), base.transform.position + new Vector3(levelWidth, 1000f));
+		Gizmos.DrawLine(transform.position + new Vector3(-levelWidth, 0f), transform.position + new Vector3(levelWidth, 0f));
+		Gizmos.DrawLine(transform.position + new Vector3(-levelWidth, -1000f), transform.position + new Vector3(-levelWidth, 1000f));
+		Gizmos.DrawLine(transform.position + new Vector3(levelWidth, -1000f), transform.position + new Vector3(levelWidth, 1000f));
 		Gizmos.color = Color.yellow;
-		float num = 0f;
+		float previousX = 0f;
 		for (int j = 1; j <= 15; j++)
 		{
-			float num2 = num + UnityEngine.Random.Range(objectMinimumXDisplace, objectMaximumXDisplace) * Mathf.Sign(UnityEngine.Random.Range(-1, 1));
-			if (num2 <= 0f - levelWidth || num2 >= levelWidth)
+			float x = previousX + UnityEngine.Random.Range(objectMinimumXDisplace, objectMaximumXDisplace) * Mathf.Sign(UnityEngine.Random.Range(-1, 1));
+			if (x <= -levelWidth || x >= levelWidth)
 			{
-				num2 += (0f - Mathf.Sign(num2)) * (objectMaximumXDisplace - objectMinimumXDisplace);
+				x += -Mathf.Sign(x) * (objectMaximumXDisplace - objectMinimumXDisplace);
 			}
-			Gizmos.DrawSphere(base.transform.position + new Vector3(num2, objectGapHeight * (float)j), 0.1f);
-			num = num2;
+			Gizmos.DrawSphere(transform.position + new Vector3(x, objectGapHeight * j), 0.1f);
+			previousX = x;
 		}
 	}
 }

@@ -54,9 +54,9 @@ public class MissionControl : MonoBehaviour {
 	/// Clones go under GameWorld/Hidden and are activated; that object must exist or Find throws.
 	/// </summary>
 	public GameObject CreateMissionObject(GameObject original){
-		Transform Hidden = GameObject.Find("GameWorld/Hidden").transform;
-		GameObject clone = (GameObject)Instantiate (original);
-		clone.transform.SetParent (Hidden, false);
+		Transform hidden = GameObject.Find("GameWorld/Hidden").transform;
+		GameObject clone = Instantiate (original);
+		clone.transform.SetParent (hidden, false);
 		clone.SetActive (true);
 		return clone;
 	}
@@ -82,23 +82,23 @@ public class MissionControl : MonoBehaviour {
 	}
 
 	public void InitializeMissions(){
-		foreach (MissionDescriptor d in activeMissions)
-			d.gameObject.SendMessage ("OnMissionInit");
+		foreach (MissionDescriptor desc in activeMissions)
+			desc.gameObject.SendMessage ("OnMissionInit");
 	}
 
 	public void SendEvent(string eventName, Object data = null){
-		foreach (MissionDescriptor d in activeMissions) {
+		foreach (MissionDescriptor desc in activeMissions) {
 			// OnMissionEvent requires a receiver; a mission object without one logs an error.
-			d.gameObject.SendMessage ("OnMissionEvent", new EventFrame(eventName,data));
+			desc.gameObject.SendMessage ("OnMissionEvent", new EventFrame(eventName,data));
 		}
 	}
 
 	public class EventFrame{
 	public string eventName;
 	public Object data;
-	public EventFrame(string name, Object d){
+	public EventFrame(string name, Object data){
 			eventName = name;
-			data = d;
+			this.data = data;
 		}
 	}
 

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MissionKillBoss: MonoBehaviour
 {
-	bool status;
+	bool finished;
 
 	public MissionKillBoss ()
 	{
@@ -10,7 +10,7 @@ public class MissionKillBoss: MonoBehaviour
 
 	void OnMissionInit ()
 	{
-		status = false;
+		finished = false;
 	}
 	void OnMissionEvent (MissionControl.EventFrame evt)
 	{
@@ -18,8 +18,8 @@ public class MissionKillBoss: MonoBehaviour
 			
 			// The flag makes only the first BossDefeated event finish the mission, even if more
 			// arrive before the component is destroyed.
-			if (!status) {
-				status = true;
+			if (!finished) {
+				finished = true;
                 gameObject.SendMessage("sig_MissionFinished");
                 Destroy (this);
 			}

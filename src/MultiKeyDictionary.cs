@@ -12,9 +12,9 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
 			if(!ContainsKey(key))
 				Add(key, new Dictionary<T2, T3>());
 
-			Dictionary<T2, T3> p;
-			TryGetValue(key, out p);
-			return p;
+			Dictionary<T2, T3> inner;
+			TryGetValue(key, out inner);
+			return inner;
 		}
 	}
 
@@ -23,13 +23,13 @@ public class MultiKeyDictionary<T1, T2, T3> : Dictionary<T1, Dictionary<T2, T3>>
 	/// </summary>
 	public bool ContainsKey(T1 key1, T2 key2)
 	{
-		Dictionary<T2, T3> p;
-		TryGetValue(key1, out p);
+		Dictionary<T2, T3> inner;
+		TryGetValue(key1, out inner);
 
-		if (p == null)
+		if (inner == null)
 			return false;
 
-		return p.ContainsKey(key2);
+		return inner.ContainsKey(key2);
 	}
 
 

@@ -35,10 +35,10 @@ public class MyCoin: MonoBehaviour
 	{
 		// Turns off magnet tracking so a coin returned to its pool does not keep chasing the
 		// player.
-		var p = GetComponent<MagnetPlayerTracker> ();
+		var tracker = GetComponent<MagnetPlayerTracker> ();
 
-		if (p) {
-			p.isEnabled = false;
+		if (tracker) {
+			tracker.isEnabled = false;
 		}
 	}
 }

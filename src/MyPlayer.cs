@@ -110,8 +110,8 @@ public class MyPlayer: MonoBehaviour
 			MyCoin coin = col.gameObject.GetComponent<MyCoin> ();
 
 			//add skin multuplier!
-			var am = coin.coinValue * MyCoin.coinCollectionMultiplier * currentSkin.coinsMultiplier;
-			GameControl.Instance.external_coinPickup (am);		
+			var coinAmount = coin.coinValue * MyCoin.coinCollectionMultiplier * currentSkin.coinsMultiplier;
+			GameControl.Instance.external_coinPickup (coinAmount);		
 			MissionControl.Event ("CoinPickup");
 
 			coin.OnPlayerCoinPickup (gameWorld_Platforms);
@@ -240,8 +240,8 @@ public class MyPlayer: MonoBehaviour
 
 					// The landing point is taken 0.15 units above the platform; below the viewport
 					// bottom it is ignored so off-screen platforms can't save the player.
-					Vector3 distToborder = GameControl.Instance.camera.gameObject.GetComponent<Camera> ().WorldToViewportPoint (col.gameObject.transform.localPosition + new Vector3 (0, 0.15f, 0));
-					if (distToborder.y < 0) {
+					Vector3 viewportPoint = GameControl.Instance.camera.gameObject.GetComponent<Camera> ().WorldToViewportPoint (col.gameObject.transform.localPosition + new Vector3 (0, 0.15f, 0));
+					if (viewportPoint.y < 0) {
 						break;
 					}
 					// A true result from the platform means it handled the landing itself, so the
@@ -325,10 +325,10 @@ public class MyPlayer: MonoBehaviour
 			SendMessage ("OnPlayerFixedUpdate", this, SendMessageOptions.DontRequireReceiver);
 	}
 
-	public void setGravityScale (float sc)
+	public void setGravityScale (float scale)
 	{
 
-		GetComponent<Rigidbody2D> ().gravityScale = sc;
+		GetComponent<Rigidbody2D> ().gravityScale = scale;
 	}
 
 	public float getGravityScale ()

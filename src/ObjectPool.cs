@@ -44,7 +44,7 @@ public class ObjectPool {
 	}
 
 	GameObject createObject() {
-		GameObject obj = (GameObject)Object.Instantiate(template);
+		GameObject obj = Object.Instantiate(template);
 		obj.SetActive(false);
 		return obj;
 	}

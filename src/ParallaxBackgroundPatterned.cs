@@ -76,7 +76,7 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 			// The ratio is rounded to two places so it can match the list exactly, e.g. 1080x1920
 			// gives 0.5625 -> 0.56 (16:9 portrait); any other ratio leaves heightDecreasePercent
 			// unchanged.
-			double currentRatio = Math.Round(((double) Screen.width / (double) Screen.height), 2);
+			double currentRatio = Math.Round(((double) Screen.width / Screen.height), 2);
 			for (int i = 0; i < aspectRatioList.Count; i++) {
 				if (currentRatio == aspectRatioList[i]) {
 					// The list value is added to the inspector value, so calling initialize twice
@@ -145,38 +145,38 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 			return;
 
 		//NAJPIERW KLON, POTEM INICJALIZACJA
-		ParallaxBackgroundPatterned g = Instantiate(gameObject).GetComponent<ParallaxBackgroundPatterned>();  //CLONE
+		ParallaxBackgroundPatterned clone = Instantiate(gameObject).GetComponent<ParallaxBackgroundPatterned>();  //CLONE
 
-		g.gameObject.transform.SetParent(transform.parent, false);   //Ustawia rodzica dla nowego klona na taki sam, jak istniejacego
+		clone.gameObject.transform.SetParent(transform.parent, false);   //Ustawia rodzica dla nowego klona na taki sam, jak istniejacego
 
-		g.width = width;
-		g.height = height;
-		g.boxHeight = boxHeight;
+		clone.width = width;
+		clone.height = height;
+		clone.boxHeight = boxHeight;
 		// The clone gets its own random x so the two copies need not line up.
-		g.offsetX = RandomX();
-		g.boxWidth = boxWidth;
-		g.heightEnd = heightEnd;
-		g.heightStart = heightStart;
+		clone.offsetX = RandomX();
+		clone.boxWidth = boxWidth;
+		clone.heightEnd = heightEnd;
+		clone.heightStart = heightStart;
 
 		if (switchLayers) {
-			g.originalOrder = originalOrder;
-			g.newOrder = newOrder;
+			clone.originalOrder = originalOrder;
+			clone.newOrder = newOrder;
 		}
 
 		if (flippingBackgrounds) {
-			g.gameObject.transform.rotation = Quaternion.Euler(0, 180, 180);
+			clone.gameObject.transform.rotation = Quaternion.Euler(0, 180, 180);
 		}
 
 		float diff = heightEnd - heightStart;
 		float bgHeight = diff / wrapAmmount;
 		// Shifts the clone by half of one repeat span so it fills the gap while the original
 		// wraps, e.g. heights 0 to 100 with wrapAmmount 4 give a span of 25 and an offset of 12.5.
-		g.offset = 0.5f * bgHeight;
-		g.wrapAmmount = wrapAmmount + dupWrapAmmount;       //NAJWAZNIEJSZE
+		clone.offset = 0.5f * bgHeight;
+		clone.wrapAmmount = wrapAmmount + dupWrapAmmount;       //NAJWAZNIEJSZE
 
-		g.scale = scale;
+		clone.scale = scale;
 
-		g.ForcedAwake();
+		clone.ForcedAwake();
 	}
 
 	void OnDrawGizmosSelected() { // Visual box debug helper
@@ -195,7 +195,7 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 
 	void Update() {
 		// Camera height plus this copy's phase offset decides where in its cycle the layer is.
-		float xx = cam.gameObject.transform.localPosition.y + offset;
+		float cameraY = cam.gameObject.transform.localPosition.y + offset;
 		// One cycle moves the layer across screen height plus its own height, so it enters and
 		// leaves fully off screen.
 		float hscale = boxHeight + height;
@@ -203,7 +203,7 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 		float end = heightEnd;
 
 		// Don't update unchanged, stay invisible
-		if (xx < start || xx > end) {
+		if (cameraY < start || cameraY > end) {
 			if (sprite != null) {
 				sprite.color = new Color(sprite.color.r, sprite.color.g, sprite.color.b, 0);
 			}
@@ -216,7 +216,7 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 
 			float diff = end - start;   //Tu jest rozpisane sobie dla czytelnosci badz latwego refaktoru na wypadek, gdyby trzeba bylo normalizowac (po to jest normalized)
 			float normalized = diff / wrapAmmount;
-			float mnozna1 = (xx - start) / normalized;
+			float mnozna1 = (cameraY - start) / normalized;
 			// Fractional part of the progress, inverted so the layer moves down as the camera
 			// rises, e.g. progress 2.3 gives 0.7.
 			float final = 1f - (mnozna1 - Mathf.Floor(mnozna1));
@@ -238,7 +238,7 @@ public class ParallaxBackgroundPatterned : MonoBehaviour {
 			if (!GameControl.isGamePaused && isRotatnion) { //JEZELI GRA NIE JEST STOPNIETA
 				Vector3 newRotation = transform.localEulerAngles;        //-360 to 360 sa granicami, direction definiuje kierunek i chaos ruchu
 				accumulator += Time.deltaTime;
-				newRotation.z = (accumulator*1f) % 360 * direction;
+				newRotation.z = accumulator % 360 * direction;
 
 				transform.localEulerAngles = newRotation;
 			}

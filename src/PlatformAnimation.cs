@@ -11,20 +11,20 @@ public class PlatformAnimation : MonoBehaviour {
     private float startScale;
     IEnumerator OnTriggerEnter2D(Collider2D col)
     {
-        float number=0;
+        float offset=0;
         // One step a frame: with krok 0.1 Y steps down to startScale - 0.9, then back up to
         // startScale in the next loop.
         for(int i=0;i<10;i++)
         {
-            obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale + number, obrazek.transform.localScale.z);
-            number -= krok;
+            obrazek.transform.localScale = new Vector3(obrazek.transform.localScale.x, startScale + offset, obrazek.transform.localScale.z);
+            offset -= krok;
             yield return null;
         }
-        number =-9*krok;
+        offset =-9*krok;
         for(int i=0;i<10;i++)
         {
-            obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale + number, obrazek.transform.localScale.z);
-            number += krok;
+            obrazek.transform.localScale = new Vector3(obrazek.transform.localScale.x, startScale + offset, obrazek.transform.localScale.z);
+            offset += krok;
             yield return null;
         }
     }
@@ -37,6 +37,6 @@ public class PlatformAnimation : MonoBehaviour {
     }
     void Avake()
     {
-        obrazek.GetComponent<Transform>().localScale = new Vector3(obrazek.transform.localScale.x, startScale, obrazek.transform.localScale.z);
+        obrazek.transform.localScale = new Vector3(obrazek.transform.localScale.x, startScale, obrazek.transform.localScale.z);
     }
 }

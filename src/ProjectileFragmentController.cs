@@ -31,8 +31,7 @@ public class ProjectileFragmentController : MonoBehaviour
 	}
 
 	private int GetRandomNumber(int min, int max) {
-		int tmp = Random.Range (min, max);
-		return tmp;
+		return Random.Range (min, max);
 	}
 
 	/// <summary>
@@ -59,11 +58,11 @@ public class ProjectileFragmentController : MonoBehaviour
 
 	private void spin() {
 		if (spinPocisku) {
-			Vector3 tmp = transform.localEulerAngles;
+			Vector3 angles = transform.localEulerAngles;
 			// With movementSpeed 20 the Y angle is 20 and the Z rotation is -20.
-			tmp.y = movementSpeed % 200;
-			transform.localEulerAngles = tmp;
-			transform.Rotate (new Vector3 (0,0,1), -tmp.y);
+			angles.y = movementSpeed % 200;
+			transform.localEulerAngles = angles;
+			transform.Rotate (new Vector3 (0,0,1), -angles.y);
 		}
 	}
 

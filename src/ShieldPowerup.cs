@@ -16,7 +16,7 @@ public class ShieldPowerup : MonoBehaviour {
 		powerup.shieldDuration = shieldDuration;
 		powerup.durationAccumulator = 0;
 		if (powerup.effect == null && shieldEffectPrefab != null) {
-			powerup.effect = (GameObject)Instantiate(shieldEffectPrefab);
+			powerup.effect = Instantiate(shieldEffectPrefab);
 			powerup.effect.transform.SetParent(ply.transform, false);
 			powerup.effect.SetActive(true);
 		}

@@ -125,12 +125,12 @@ public class SwipeControl : MonoBehaviour
 
 	private float GetAvgValue(float[] arr)
 	{
-		float num = 0f;
+		float sum = 0f;
 		for (int i = 0; i < arr.Length; i++)
 		{
-			num += arr[i];
+			sum += arr[i];
 		}
-		return num / (float)arr.Length;
+		return sum / arr.Length;
 	}
 
 	private void FillArrayWithValue(float[] arr, float val)
@@ -152,7 +152,7 @@ public class SwipeControl : MonoBehaviour
 		{
 			if (Input.GetMouseButton(0) || Input.GetMouseButtonUp(0))
 			{
-				pos = new Vector3(Input.mousePosition[0], (float)Screen.height - Input.mousePosition[1], 0f);
+				pos = new Vector3(Input.mousePosition[0], Screen.height - Input.mousePosition[1], 0f);
 				tPos = matrix.inverse.MultiplyPoint3x4(pos);
 				if (Input.GetMouseButtonDown(0) && mouseRect.Contains(tPos))
 				{
@@ -206,9 +206,9 @@ public class SwipeControl : MonoBehaviour
 								}
 							}
 						}
-						else if ((float)currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) > smoothDragOffset || (float)currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) < 0f - smoothDragOffset)
+						else if (currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) > smoothDragOffset || currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) < -smoothDragOffset)
 						{
-							currentValue = (int)Mathf.Round((float)(smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))));
+							currentValue = (int)Mathf.Round(smoothValue + (smoothValue - GetAvgValue(prevSmoothValue)));
 							xVelocity = smoothValue - GetAvgValue(prevSmoothValue);
 							if (currentValue > maxValue)
 								currentValue = 0;
@@ -227,12 +227,12 @@ public class SwipeControl : MonoBehaviour
 			Touch[] touches = Input.touches;
 			foreach (Touch touch in touches)
 			{
-				pos = new Vector3(touch.position.x, (float)Screen.height - touch.position.y, 0f);
+				pos = new Vector3(touch.position.x, Screen.height - touch.position.y, 0f);
 				tPos = matrix.inverse.MultiplyPoint3x4(pos);
 				if (touch.phase == TouchPhase.Began && mouseRect.Contains(tPos))
 				{
 					fingerStartArea[touch.fingerId] = 1;
-					MonoBehaviour.print("hit!");
+					print("hit!");
 				}
 				if (fingerStartArea[touch.fingerId] != 1)
 				{
@@ -245,9 +245,9 @@ public class SwipeControl : MonoBehaviour
 					FillArrayWithValue(prevSmoothValue, smoothValue);
 				}
 				smoothValue = smoothStartPos - tPos.x * partFactor;
-				if (touch.phase == TouchPhase.Ended && ((float)currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) > smoothDragOffset || (float)currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) < 0f - smoothDragOffset))
+				if (touch.phase == TouchPhase.Ended && (currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) > smoothDragOffset || currentValue - (smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))) < -smoothDragOffset))
 				{
-					currentValue = (int)Mathf.Round((float)(smoothValue + (smoothValue - GetAvgValue(prevSmoothValue))));
+					currentValue = (int)Mathf.Round(smoothValue + (smoothValue - GetAvgValue(prevSmoothValue)));
 					xVelocity = smoothValue - GetAvgValue(prevSmoothValue);
 					if (currentValue > maxValue)
 					{
@@ -265,11 +265,11 @@ public class SwipeControl : MonoBehaviour
 				prevSmoothValue[0] = smoothValue;
 			}
 			touches = Input.touches;
-			foreach (Touch touch2 in touches)
+			foreach (Touch touch in touches)
 			{
-				if (touch2.phase == TouchPhase.Ended || touch2.phase == TouchPhase.Canceled)
+				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
 				{
-					fingerStartArea[touch2.fingerId] = 0;
+					fingerStartArea[touch.fingerId] = 0;
 				}
 			}
 			clickedLeft = false;

@@ -50,11 +50,11 @@ public class WorldGenerator : MonoBehaviour
     protected GameControl GLC;
 
     /// <summary>
-    /// Returns a value in [one, two).
+    /// Returns a value in [min, max).
     /// </summary>
-    private static float RandFloat(float one, float two)
+    private static float RandFloat(float min, float max)
     {
-        return one + (float)random.NextDouble() * (two - one);
+        return min + (float)random.NextDouble() * (max - min);
     }
 
     public void setLevelDescriptor(LevelDescriptor desc)
@@ -89,11 +89,11 @@ public class WorldGenerator : MonoBehaviour
         {
             settings.SendMessage("OnInitialize");
 
-            foreach (var i in settings.GeneratorElements)
+            foreach (var element in settings.GeneratorElements)
             {
                 // Splits POOL_SIZE by weight share. Weights 5, 3, 2 prefill 15, 9 and 6 objects. A
                 // share under 1/60 rounds to 0.
-                i.pool.fillPool(Mathf.RoundToInt(((float)i.probabilityWeight/sumOfWeights)*POOL_SIZE));
+                element.pool.fillPool(Mathf.RoundToInt(((float)element.probabilityWeight/sumOfWeights)*POOL_SIZE));
             }
         }
     }
@@ -104,11 +104,11 @@ public class WorldGenerator : MonoBehaviour
         // counter drops below 0, so a value of 3 needs four decrements.
         nextShapeIn = random.Next(min, max);
 
-        foreach (var i in settings.GeneratorElements)
+        foreach (var element in settings.GeneratorElements)
         {
-            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt)
+            if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt)
             {
-                i.isLocked = true;
+                element.isLocked = true;
             }
         }
     }
@@ -117,11 +117,11 @@ public class WorldGenerator : MonoBehaviour
     {
         nextEnemyIn = random.Next(min, max);
 
-        foreach (var i in settings.GeneratorElements)
+        foreach (var element in settings.GeneratorElements)
         {
-            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Enemy)
+            if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Enemy)
             {
-                i.isLocked = true;
+                element.isLocked = true;
             }
         }
     }
@@ -130,11 +130,11 @@ public class WorldGenerator : MonoBehaviour
     {
         nextPowerUpIn = random.Next(min, max);
 
-        foreach (var i in settings.GeneratorElements)
+        foreach (var element in settings.GeneratorElements)
         {
-            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.PowerUp)
+            if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.PowerUp)
             {
-                i.isLocked = true;
+                element.isLocked = true;
             }
         }
     }
@@ -143,11 +143,11 @@ public class WorldGenerator : MonoBehaviour
     {
         nextVerticalPlatform = random.Next(min, max);
 
-        foreach (var i in settings.GeneratorElements)
+        foreach (var element in settings.GeneratorElements)
         {
-            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
+            if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
             {
-                i.isLocked = true;
+                element.isLocked = true;
             }
         }
     }
@@ -168,11 +168,11 @@ public class WorldGenerator : MonoBehaviour
         //nextShapeIn, ile instancji obiektu innego typu niz ksztalt (3-10) 
         if (nextShapeIn < 0)
         {
-            foreach (var i in settings.GeneratorElements)
+            foreach (var element in settings.GeneratorElements)
             {
-                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt)
+                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt)
                 {
-                    i.isLocked = false;
+                    element.isLocked = false;
                 }
             }
         }
@@ -180,11 +180,11 @@ public class WorldGenerator : MonoBehaviour
         //nextEnemyIn, ile instancji obiektu innego typu niz enemy (15-40)
         if (nextEnemyIn < 0)
         {
-            foreach (var i in settings.GeneratorElements)
+            foreach (var element in settings.GeneratorElements)
             {
-                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Enemy)
+                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Enemy)
                 {
-                    i.isLocked = false;
+                    element.isLocked = false;
                 }
             }
         }
@@ -192,11 +192,11 @@ public class WorldGenerator : MonoBehaviour
         //nextPowerUpIn, ile instancji obiektu innego typu niz powerup (15-70)
         if (nextPowerUpIn < 0)
         {
-            foreach (var i in settings.GeneratorElements)
+            foreach (var element in settings.GeneratorElements)
             {
-                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.PowerUp)
+                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.PowerUp)
                 {
-                    i.isLocked = false;
+                    element.isLocked = false;
                 }
             }
         }
@@ -204,11 +204,11 @@ public class WorldGenerator : MonoBehaviour
         //nextVertPlatformIn, ile instancji obiektu innego typu niz vertikal platform (1-3)
         if (nextVerticalPlatform < 0)
         {
-            foreach (var i in settings.GeneratorElements)
+            foreach (var element in settings.GeneratorElements)
             {
-                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
+                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
                 {
-                    i.isLocked = false;
+                    element.isLocked = false;
                 }
             }
         }
@@ -230,27 +230,27 @@ public class WorldGenerator : MonoBehaviour
         int loopValueCounter = 0;
         bool objectGenerated = false;
 
-        foreach (var i in settings.GeneratorElements)
+        foreach (var element in settings.GeneratorElements)
         {
             //check height
-            if (currentY >= i.objectMinimumHeight)
+            if (currentY >= element.objectMinimumHeight)
             {
                 //check if lower or equal to maximum
-                if ((currentY <= i.objectMaximumHeight) || (i.objectMaximumHeight == 0))
+                if ((currentY <= element.objectMaximumHeight) || (element.objectMaximumHeight == 0))
                 {
                     //check if current generated element type is "blocked"
-                    if(i.isLocked)
+                    if(element.isLocked)
                     {
                         continue;
                     }
 
-                    loopValueCounter += i.probabilityWeight;
+                    loopValueCounter += element.probabilityWeight;
 
                     if (randomValue < loopValueCounter)
                     {
-                        if (lastDesc != i)
+                        if (lastDesc != element)
                         {
-                            lastDesc = i;
+                            lastDesc = element;
                             lastTypeSuccessiveCount = 0;
                         }
                         else
@@ -262,13 +262,13 @@ public class WorldGenerator : MonoBehaviour
                         // maximumSuccessiveInstances 2 the third pick in a row is refused. Zero
                         // means no limit. Without a break the loop goes on, and the next eligible
                         // element is taken instead.
-                        if (lastTypeSuccessiveCount >= i.maximumSuccessiveInstances && i.maximumSuccessiveInstances != 0)
+                        if (lastTypeSuccessiveCount >= element.maximumSuccessiveInstances && element.maximumSuccessiveInstances != 0)
                         {
-                            Debug.Log("Blocked max succ count for " + i.template.name);
+                            Debug.Log("Blocked max succ count for " + element.template.name);
                         }
                         else
                         {
-                            if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.ObiektStatyczny || i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
+                            if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.ObiektStatyczny || element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
                             {
                                 GameObject templatePlatformInstance = null;
 
@@ -279,14 +279,14 @@ public class WorldGenerator : MonoBehaviour
                                 nextPowerUpIn -= 1;
                                 nextVerticalPlatform -= 1;
 
-                                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
+                                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.VerticalPlatform)
                                 {
                                     nextVertPlatformIn(1, 3);
-                                    templatePlatformInstance = i.pool.requestObject();
+                                    templatePlatformInstance = element.pool.requestObject();
                                 }
                                 else
                                 {
-                                    templatePlatformInstance = i.pool.requestObject();
+                                    templatePlatformInstance = element.pool.requestObject();
                                 }
 
                                 // Passing false keeps the pooled object's local values, so the
@@ -327,7 +327,7 @@ public class WorldGenerator : MonoBehaviour
 
                                 break;
                             }
-                            else if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Enemy)
+                            else if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Enemy)
                             {
                                 nextShapeIn -= 1;
                                 nextPowerUpIn -= 1;
@@ -338,17 +338,17 @@ public class WorldGenerator : MonoBehaviour
                                 // least two platform placements after an enemy.
                                 nextVertPlatformIn(1, 3);
                                 NextEnemyIn(15, 40);
-                                GameObject templacePlatformInstance = i.pool.requestObject();
-                                templacePlatformInstance.transform.SetParent(platformContainer, false);
+                                GameObject enemyInstance = element.pool.requestObject();
+                                enemyInstance.transform.SetParent(platformContainer, false);
 
                                 GLC = GameControl.Instance;
                                 gameTemplates = GLC.gameTemplates;
                                 //added marker
-                                GameObject markerInstance = (GameObject)GameObject.Instantiate(gameTemplates.getMarkerTemplate(), Vector3.zero, Quaternion.identity);
-                                markerInstance.transform.SetParent(templacePlatformInstance.transform);
+                                GameObject markerInstance = GameObject.Instantiate(gameTemplates.getMarkerTemplate(), Vector3.zero, Quaternion.identity);
+                                markerInstance.transform.SetParent(enemyInstance.transform);
                                 // The enemy template must carry EnemyBehaviour; otherwise
                                 // GetComponent returns null and this line throws.
-                                templacePlatformInstance.GetComponent<EnemyBehaviour>().markerAdded = true;
+                                enemyInstance.GetComponent<EnemyBehaviour>().markerAdded = true;
 
 
                                 //random x value from possibilities
@@ -365,12 +365,12 @@ public class WorldGenerator : MonoBehaviour
 
                                 float tempOffset = 20; // hardcoding offsets for "fechu"
 
-                                templacePlatformInstance.transform.localPosition = new Vector3(addedX, currentY + tempOffset, 0);
-                                templacePlatformInstance.SetActive(true);
+                                enemyInstance.transform.localPosition = new Vector3(addedX, currentY + tempOffset, 0);
+                                enemyInstance.SetActive(true);
 
-                                if (templacePlatformInstance.GetComponent<PlatformMovementBehaviour>())
+                                if (enemyInstance.GetComponent<PlatformMovementBehaviour>())
                                 {
-                                    templacePlatformInstance.SendMessage("OnGeneratorSpawn", this);
+                                    enemyInstance.SendMessage("OnGeneratorSpawn", this);
                                 }
 
                                 // The nested step runs before currentX and currentY advance, so it
@@ -388,15 +388,15 @@ public class WorldGenerator : MonoBehaviour
                                 break;
 
                             }
-                            else if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.PowerUp)
+                            else if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.PowerUp)
                             {
                                 nextShapeIn -= 1;
                                 nextEnemyIn -= 1;
 
 
                                 NextPowerUpIn(15, 70);
-                                GameObject templacePlatformInstance = i.pool.requestObject();
-                                templacePlatformInstance.transform.SetParent(platformContainer, false);
+                                GameObject powerUpInstance = element.pool.requestObject();
+                                powerUpInstance.transform.SetParent(platformContainer, false);
 
                                 //random x value from possibilities
                                 var addedX = RandFloat(settings.objectMinimumXDisplace, settings.objectMaximumXDisplace);
@@ -410,12 +410,12 @@ public class WorldGenerator : MonoBehaviour
                                     Debug.Log("WORLD GENERATOR OBJECT OUT OF LEVEL BOUNDS");
                                 }
 
-                                templacePlatformInstance.transform.localPosition = new Vector3(addedX, currentY, 0);
-                                templacePlatformInstance.SetActive(true);
+                                powerUpInstance.transform.localPosition = new Vector3(addedX, currentY, 0);
+                                powerUpInstance.SetActive(true);
 
-                                if (templacePlatformInstance.GetComponent<PlatformMovementBehaviour>())
+                                if (powerUpInstance.GetComponent<PlatformMovementBehaviour>())
                                 {
-                                    templacePlatformInstance.SendMessage("OnGeneratorSpawn", this);
+                                    powerUpInstance.SendMessage("OnGeneratorSpawn", this);
                                 }
 
                                 currentX = addedX;
@@ -425,16 +425,16 @@ public class WorldGenerator : MonoBehaviour
 
                                 break;
                             }
-                            else if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt || i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.KsztaltBezOgraniczen)
+                            else if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt || element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.KsztaltBezOgraniczen)
                             {
                                 nextEnemyIn -= 1;
                                 nextPowerUpIn -= 1;
-                                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt)
+                                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.Ksztalt)
                                 {
                                     nextVertPlatformIn(1, 3);
                                     NextShapeIn(3, 10);
                                 }
-                                if (i.Type == LevelDescriptor.RandomElementDescriptor.ElementType.KsztaltBezOgraniczen)
+                                if (element.Type == LevelDescriptor.RandomElementDescriptor.ElementType.KsztaltBezOgraniczen)
                                 {
                                     // This type counts the shape cooldown down instead of
                                     // resetting it, so it never locks Ksztalt elements.
@@ -459,17 +459,17 @@ public class WorldGenerator : MonoBehaviour
 
                                 // Placement is handed to the shape component on the template. This
                                 // branch itself leaves currentX and currentY unchanged.
-                                if (i.template.GetComponent<CircleShapeObjectGenerator>())
+                                if (element.template.GetComponent<CircleShapeObjectGenerator>())
                                 {
-                                    i.template.GetComponent<CircleShapeObjectGenerator>().OnGeneratorStep(new WorldGeneratorStepMessage(this, i, candidateX));
+                                    element.template.GetComponent<CircleShapeObjectGenerator>().OnGeneratorStep(new WorldGeneratorStepMessage(this, element, candidateX));
                                 }
 
-                                if (i.template.GetComponent<CustomShapeGenerator>())
+                                if (element.template.GetComponent<CustomShapeGenerator>())
                                 {
-                                    i.template.GetComponent<CustomShapeGenerator>().OnGeneratorStep(new WorldGeneratorStepMessage(this, i, candidateX));
+                                    element.template.GetComponent<CustomShapeGenerator>().OnGeneratorStep(new WorldGeneratorStepMessage(this, element, candidateX));
                                 }
-                                if (i.template.GetComponent<CustomObjectGenerator>())
-                                    i.template.GetComponent<CustomObjectGenerator>().generatorStep(this, i, candidateX);
+                                if (element.template.GetComponent<CustomObjectGenerator>())
+                                    element.template.GetComponent<CustomObjectGenerator>().generatorStep(this, element, candidateX);
 
                                 objectGenerated = true;
 
@@ -478,7 +478,7 @@ public class WorldGenerator : MonoBehaviour
                             else
                             {
                                 // No break here, so the loop goes on to the next element.
-                                Debug.Log("Unimplemented random world object type " + i.Type);
+                                Debug.Log("Unimplemented random world object type " + element.Type);
                             }
                         }
                     }
