@@ -180,9 +180,9 @@ public static class CarrotPrefs
         return PlayerPrefs.HasKey("isFinished_" + name) ? (PlayerPrefs.GetInt("isFinished_" + name) == 1 ? true : false) : false;
     }
 
-    public static void SetIsFinished(string name, bool key)
+    public static void SetIsFinished(string name, bool finished)
     {
-        PlayerPrefs.SetInt("isFinished_" + name, key ? 1 : 0);
+        PlayerPrefs.SetInt("isFinished_" + name, finished ? 1 : 0);
     }
 
     public static bool GetWeaponLock(string name)
@@ -425,11 +425,11 @@ public static class CarrotPrefs
 				foreach(var item in splittedHS) {
 					var hsItem = item.Split('=');
 					if (hsItem.Length==2) {
-						int i = 0;
-						int.TryParse(hsItem[1], out i);
+						int parsedScore = 0;
+						int.TryParse(hsItem[1], out parsedScore);
 						_highScores.Add(new HighScoreItem{
 							name = hsItem[0] ?? string.Empty,
-							score = i,
+							score = parsedScore,
 						});
 					}
 				}
@@ -468,8 +468,7 @@ public static class CarrotPrefs
 	{
 		// Nothing is written unless the table was loaded this run.
 		if (_highScores!=null) {
-			string result = string.Join(";", HighScores.Take(highScoreItemsCount).OrderByDescending(h=>h.score).Select(h=>h.ToString()).ToArray());
-			PlayerPrefs.SetString("HighScores", result);
+			PlayerPrefs.SetString("HighScores", string.Join(";", HighScores.Take(highScoreItemsCount).OrderByDescending(h=>h.score).Select(h=>h.ToString()).ToArray()));
 		}
 	}
 	

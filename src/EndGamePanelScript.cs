@@ -205,7 +205,7 @@ public class EndGamePanelScript : MonoBehaviour {
             accumulator += Time.fixedDeltaTime;
             accumulator = Mathf.Clamp(accumulator, 0.0f, time);
             float frac = accumulator / time;
-            target.text = string.Empty+Mathf.RoundToInt(frac * number)+suffix;
+            target.text = Mathf.RoundToInt(frac * number)+suffix;
 
             if (accumulator >= time)
                 break;

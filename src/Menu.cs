@@ -327,9 +327,9 @@ public class Menu : MonoBehaviour
 
         // The smooth positions start exactly on the saved indices, so the carousels open on the
         // equipped items without sliding there.
-        levelSwipeCtrl.smoothValue = (float)CarrotPrefs.LevelIndex;
-        weaponSwipeCtrl.smoothValue = (float)CarrotPrefs.WeaponIndex;
-        skinSwipeCtrl.smoothValue = (float)CarrotPrefs.SkinIndex;
+        levelSwipeCtrl.smoothValue = CarrotPrefs.LevelIndex;
+        weaponSwipeCtrl.smoothValue = CarrotPrefs.WeaponIndex;
+        skinSwipeCtrl.smoothValue = CarrotPrefs.SkinIndex;
 
         // A level of 0 is treated as unset, and the menu stores 1 instead.
         if (CarrotPrefs.xp_level_boy == 0)
@@ -446,13 +446,13 @@ public class Menu : MonoBehaviour
         {
             // One clone of the template is made per descriptor, in descriptor order, so
             // LevelList[i] always matches levels[i].
-            GameObject levelPanel = Instantiate(this.levelTemplate, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject levelPanel = Instantiate(this.levelTemplate, Vector3.zero, Quaternion.identity);
             levelPanel.transform.SetParent(this.LevelPanel.transform, false);
 
-            Image levelPanelImage = levelPanel.transform.Find("Image").GetComponent<Image>() as Image;
+            Image levelPanelImage = levelPanel.transform.Find("Image").GetComponent<Image>();
             levelPanelImage.overrideSprite = level.defaultBackground;
 
-            Text levelText = levelPanel.transform.Find("Description").gameObject.GetComponent<Text>() as Text;
+            Text levelText = levelPanel.transform.Find("Description").gameObject.GetComponent<Text>();
             levelText.text = level.levelName;
 
             this.nameText.text = level.levelName;
@@ -474,13 +474,13 @@ public class Menu : MonoBehaviour
 
         foreach (SkinDescriptor skin in skins)
         {
-            GameObject skinPanel = Instantiate(this.skinTemplate, skinTemplate.transform.position, Quaternion.identity) as GameObject;
+            GameObject skinPanel = Instantiate(this.skinTemplate, skinTemplate.transform.position, Quaternion.identity);
             skinPanel.transform.SetParent(this.HeroPanel.transform, false);
 
-            Image skinPanelImage = skinPanel.transform.Find("Image").GetComponent<Image>() as Image;
+            Image skinPanelImage = skinPanel.transform.Find("Image").GetComponent<Image>();
             skinPanelImage.overrideSprite = skin.spriteRight;
 
-            Text skinText = skinPanel.transform.Find("Name").gameObject.GetComponent<Text>() as Text;
+            Text skinText = skinPanel.transform.Find("Name").gameObject.GetComponent<Text>();
             skinText.text = skin.skinName;
 
             this.nameText.text = skin.skinName;
@@ -497,13 +497,13 @@ public class Menu : MonoBehaviour
         weapons = gameTemplates.getAllWeaponDescriptors();
         foreach (WeaponDescriptor weapon in weapons)
         {
-            GameObject weaponPanel = Instantiate(this.weaponTemplate, weaponTemplate.transform.position, Quaternion.identity) as GameObject;
+            GameObject weaponPanel = Instantiate(this.weaponTemplate, weaponTemplate.transform.position, Quaternion.identity);
             weaponPanel.transform.SetParent(WeaponPanel.transform, false);
 
-            Image weaponPanelImage = weaponPanel.transform.Find("Image").GetComponent<Image>() as Image;
+            Image weaponPanelImage = weaponPanel.transform.Find("Image").GetComponent<Image>();
             weaponPanelImage.overrideSprite = weapon.spriteRight;
 
-            Text weaponText = weaponPanel.transform.Find("Name").gameObject.GetComponent<Text>() as Text;
+            Text weaponText = weaponPanel.transform.Find("Name").gameObject.GetComponent<Text>();
             weaponText.text = weapon.weaponName;
             this.WeaponList.Add(weaponPanel);
         }
@@ -513,44 +513,43 @@ public class Menu : MonoBehaviour
     /*
      * Wyliczanie wspolrzednej Y dla kurtyny
      */
-    private float setY(float x)
+    private float calculateY(float x)
     {
-        float p = 0.8f;
-        float d;
-        float e = 50f;
+        float flattening = 0.8f;
+        float halfWidth;
+        float lowestY = 50f;
         float y;
         float currentHeight;
         if (menuState == MenuState.HERO)
         {
-            d = HeroPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.width / 2;
+            halfWidth = HeroPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.width / 2;
             y = HeroPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.y + HeroPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.height / 2;
             currentHeight = HeroPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.y;
         }
         else if (menuState == MenuState.WEAPON)
         {
-            d = WeaponPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.width / 2;
+            halfWidth = WeaponPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.width / 2;
             y = WeaponPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.y + WeaponPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.height / 2;
             currentHeight = WeaponPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.y;
         }
         else
         {
-            d = LevelPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.width / 2;
+            halfWidth = LevelPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.width / 2;
             y = LevelPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.y + LevelPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.height / 2;
             currentHeight = LevelPanel.transform.FindChild("Panel").GetComponent<SwipePathController>().patchControll.y;
         }
 
         // In every branch y equals currentHeight plus half the height, so this reduces to height /
-        // (2 * d * d) and is never negative. For example, a 400 wide, 100 tall path gives d = 200
-        // and a coefficient of 50 / 40000 = 0.00125.
-        float coefficient = (currentHeight - y) / (-d * d);
+        // (2 * halfWidth * halfWidth) and is never negative. For example, a 400 wide, 100 tall path
+        // gives halfWidth = 200 and a coefficient of 50 / 40000 = 0.00125.
+        float coefficient = (currentHeight - y) / (-halfWidth * halfWidth);
 
         if (coefficient < 0)
             coefficient = -coefficient;
 
         // This is a parabola with its lowest point 50 at x = 0, so items further from the centre
         // sit higher. With the numbers above, x = 200 gives 0.00125 * 0.8 * 40000 + 50 = 90.
-        float result = (float)(coefficient * p * x * x + e);
-        return result;
+        return coefficient * flattening * x * x + lowestY;
     }
     /* szary wyglad nie posiadanych itemow dla wszystkich broni*/
     private void setGreyIfNotAvailableWeapon()
@@ -674,7 +673,7 @@ public class Menu : MonoBehaviour
                 skinSwipeCtrl.currentValue = currentIndex;
 
                 this.SkinList[currentIndex].SetActive(true);
-                this.SkinList[currentIndex].transform.localPosition = new Vector3(swipeOffset, this.setY(swipeOffset), 0);
+                this.SkinList[currentIndex].transform.localPosition = new Vector3(swipeOffset, this.calculateY(swipeOffset), 0);
 
                 // rysuj pozostale 4 elementy
                 if (this.SkinList.Count > 1)
@@ -690,9 +689,9 @@ public class Menu : MonoBehaviour
                     }
                     this.SkinList[previousIndex].SetActive(true);
                     // The neighbouring items sit one and two item widths away, drawn 25 and 50
-                    // units closer to the centre. setY receives the distance from the centre so
+                    // units closer to the centre. calculateY receives the distance from the centre so
                     // the neighbours follow the curve.
-                    this.SkinList[previousIndex].transform.localPosition = new Vector3(swipeOffset - skinTemplate.GetComponent<RectTransform>().rect.width + 25, this.setY(-swipeOffset + 1 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.SkinList[previousIndex].transform.localPosition = new Vector3(swipeOffset - skinTemplate.GetComponent<RectTransform>().rect.width + 25, this.calculateY(-swipeOffset + 1 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
                 }
                 if (this.SkinList.Count > 2)
                 {
@@ -703,7 +702,7 @@ public class Menu : MonoBehaviour
                         secondPreviousIndex = this.SkinList.Count + secondPreviousIndex;
                     }
                     this.SkinList[secondPreviousIndex].SetActive(true);
-                    this.SkinList[secondPreviousIndex].transform.localPosition = new Vector3(swipeOffset - 2 * skinTemplate.GetComponent<RectTransform>().rect.width + 50, this.setY(-swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.SkinList[secondPreviousIndex].transform.localPosition = new Vector3(swipeOffset - 2 * skinTemplate.GetComponent<RectTransform>().rect.width + 50, this.calculateY(-swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
                 }
                 int nextIndex;
                 if (this.SkinList.Count > 1)
@@ -714,7 +713,7 @@ public class Menu : MonoBehaviour
                         nextIndex = 0;
                     }
                     this.SkinList[nextIndex].SetActive(true);
-                    this.SkinList[nextIndex].transform.localPosition = new Vector3(swipeOffset + skinTemplate.GetComponent<RectTransform>().rect.width + 25, this.setY(swipeOffset + 1 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.SkinList[nextIndex].transform.localPosition = new Vector3(swipeOffset + skinTemplate.GetComponent<RectTransform>().rect.width + 25, this.calculateY(swipeOffset + 1 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
                 }
                 if (this.SkinList.Count > 2)
                 {
@@ -724,7 +723,7 @@ public class Menu : MonoBehaviour
                         secondNextIndex -= this.SkinList.Count;
                     }
                     this.SkinList[secondNextIndex].SetActive(true);
-                    this.SkinList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width + 50, this.setY(swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.SkinList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width + 50, this.calculateY(swipeOffset + 2 * skinTemplate.GetComponent<RectTransform>().rect.width), 0);
                 }
 
 
@@ -821,7 +820,7 @@ public class Menu : MonoBehaviour
                  currentIndex = (int)(Mathf.Round(weaponSwipeCtrl.smoothValue));
                 weaponSwipeCtrl.currentValue = currentIndex;
                 this.WeaponList[currentIndex].SetActive(true);
-                this.WeaponList[currentIndex].transform.localPosition = new Vector3(swipeOffset, this.setY(swipeOffset), 0);
+                this.WeaponList[currentIndex].transform.localPosition = new Vector3(swipeOffset, this.calculateY(swipeOffset), 0);
 
                 // rysuj pozostale 4 elementy
                 if (this.WeaponList.Count > 1)
@@ -832,7 +831,7 @@ public class Menu : MonoBehaviour
                         previousIndex = this.WeaponList.Count + previousIndex;
                     }
                     this.WeaponList[previousIndex].SetActive(true);
-                    this.WeaponList[previousIndex].transform.localPosition = new Vector3(swipeOffset - weaponTemplate.GetComponent<RectTransform>().rect.width + 25, this.setY(-swipeOffset + 1 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.WeaponList[previousIndex].transform.localPosition = new Vector3(swipeOffset - weaponTemplate.GetComponent<RectTransform>().rect.width + 25, this.calculateY(-swipeOffset + 1 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
 
                 }
                 if (this.WeaponList.Count > 2)
@@ -843,7 +842,7 @@ public class Menu : MonoBehaviour
                         secondPreviousIndex = this.WeaponList.Count + secondPreviousIndex;
                     }
                     this.WeaponList[secondPreviousIndex].SetActive(true);
-                    this.WeaponList[secondPreviousIndex].transform.localPosition = new Vector3(swipeOffset - 2 * weaponTemplate.GetComponent<RectTransform>().rect.width + 50, this.setY(-swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.WeaponList[secondPreviousIndex].transform.localPosition = new Vector3(swipeOffset - 2 * weaponTemplate.GetComponent<RectTransform>().rect.width + 50, this.calculateY(-swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
                 }
                 int nextIndex;
                 if (this.WeaponList.Count > 1)
@@ -854,7 +853,7 @@ public class Menu : MonoBehaviour
                         nextIndex = 0;
                     }
                     this.WeaponList[nextIndex].SetActive(true);
-                    this.WeaponList[nextIndex].transform.localPosition = new Vector3(swipeOffset + weaponTemplate.GetComponent<RectTransform>().rect.width + 25, this.setY(swipeOffset + 1 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.WeaponList[nextIndex].transform.localPosition = new Vector3(swipeOffset + weaponTemplate.GetComponent<RectTransform>().rect.width + 25, this.calculateY(swipeOffset + 1 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
 
                 }
                 if (this.WeaponList.Count > 2)
@@ -865,7 +864,7 @@ public class Menu : MonoBehaviour
                         secondNextIndex -= this.WeaponList.Count;
                     }
                     this.WeaponList[secondNextIndex].SetActive(true);
-                    this.WeaponList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width + 50, this.setY(swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
+                    this.WeaponList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width + 50, this.calculateY(swipeOffset + 2 * weaponTemplate.GetComponent<RectTransform>().rect.width), 0);
 
                 }
 
@@ -969,7 +968,7 @@ public class Menu : MonoBehaviour
             currentIndex = (int)(Mathf.Round(levelSwipeCtrl.smoothValue) );
             levelSwipeCtrl.currentValue = currentIndex;
             this.LevelList[currentIndex].SetActive(true);
-            this.LevelList[currentIndex].transform.localPosition = new Vector3(swipeOffset, this.setY(swipeOffset), 0);
+            this.LevelList[currentIndex].transform.localPosition = new Vector3(swipeOffset, this.calculateY(swipeOffset), 0);
 
             // The checkpoint toggle can be used only on levels that have a saved checkpoint.
             toggleCheckpoint.GetComponent<Toggle>().interactable = levelsWithCheckpoints[currentIndex];
@@ -983,7 +982,7 @@ public class Menu : MonoBehaviour
                     previousIndex = this.LevelList.Count + previousIndex;
                 }
                 this.LevelList[previousIndex].SetActive(true);
-                this.LevelList[previousIndex].transform.localPosition = new Vector3(swipeOffset - this.levelTemplate.GetComponent<RectTransform>().rect.width, this.setY(-swipeOffset + 1 * this.levelTemplate.GetComponent<RectTransform>().rect.width), 0);
+                this.LevelList[previousIndex].transform.localPosition = new Vector3(swipeOffset - this.levelTemplate.GetComponent<RectTransform>().rect.width, this.calculateY(-swipeOffset + 1 * this.levelTemplate.GetComponent<RectTransform>().rect.width), 0);
             }
             if (this.LevelList.Count > 2)
             {
@@ -993,7 +992,7 @@ public class Menu : MonoBehaviour
                     secondPreviousIndex = this.LevelList.Count + secondPreviousIndex;
                 }
                 this.LevelList[secondPreviousIndex].SetActive(true);
-                this.LevelList[secondPreviousIndex].transform.localPosition = new Vector3(swipeOffset - 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width, this.setY(-swipeOffset + 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width), 0);
+                this.LevelList[secondPreviousIndex].transform.localPosition = new Vector3(swipeOffset - 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width, this.calculateY(-swipeOffset + 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width), 0);
             }
             int nextIndex;
             if (this.LevelList.Count > 1)
@@ -1004,7 +1003,7 @@ public class Menu : MonoBehaviour
                     nextIndex = 0;
                 }
                 this.LevelList[nextIndex].SetActive(true);
-                this.LevelList[nextIndex].transform.localPosition = new Vector3(swipeOffset + this.levelTemplate.GetComponent<RectTransform>().rect.width, this.setY(swipeOffset + 1 * this.levelTemplate.GetComponent<RectTransform>().rect.width), 0);
+                this.LevelList[nextIndex].transform.localPosition = new Vector3(swipeOffset + this.levelTemplate.GetComponent<RectTransform>().rect.width, this.calculateY(swipeOffset + 1 * this.levelTemplate.GetComponent<RectTransform>().rect.width), 0);
             }
             if (this.LevelList.Count > 2)
             {
@@ -1014,7 +1013,7 @@ public class Menu : MonoBehaviour
                     secondNextIndex -= this.LevelList.Count;
                 }
                 this.LevelList[secondNextIndex].SetActive(true);
-                this.LevelList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width, this.setY(swipeOffset + 2 * levelTemplate.GetComponent<RectTransform>().rect.width), 0);
+                this.LevelList[secondNextIndex].transform.localPosition = new Vector3(swipeOffset + 2 * this.levelTemplate.GetComponent<RectTransform>().rect.width, this.calculateY(swipeOffset + 2 * levelTemplate.GetComponent<RectTransform>().rect.width), 0);
             }
 
             this.nameText.text = this.levels[currentIndex].levelName;
@@ -1038,7 +1037,7 @@ public class Menu : MonoBehaviour
                 this.selectedLevelAvailable = true;
 
                 //SetLevel
-                this.LevelPanel.transform.FindChild("PriceText").GetComponent<Text>().text = (" ");
+                this.LevelPanel.transform.FindChild("PriceText").GetComponent<Text>().text = " ";
                 //HERO/WEAPON
                 this.ButtonBuy.SetActive(false);
                 this.ButtonGet.SetActive(false);
@@ -1054,7 +1053,7 @@ public class Menu : MonoBehaviour
                 this.ButtonEquip.SetActive(false);
                 this.selectedLevelAvailable = false;
                 this.HeroWeaponMenu.transform.FindChild("BuyButton").GetComponent<Button>().interactable = true;
-                this.LevelPanel.transform.FindChild("PriceText").GetComponent<Text>().text = (" ");
+                this.LevelPanel.transform.FindChild("PriceText").GetComponent<Text>().text = " ";
             }
         }
     }
@@ -1308,7 +1307,7 @@ public class Menu : MonoBehaviour
         if (toggleStatus)
         {
             GetComponent<SmallPopups>().showPopup("You cannot use checkpoints in infinity mode!\nCheckpoint turned off.", ButtonSet.OK);
-            toggleCheckpoint.GetComponent<Toggle>().isOn = (false);
+            toggleCheckpoint.GetComponent<Toggle>().isOn = false;
             startFromCheckpoint(false);
         }
         else
@@ -1440,7 +1439,7 @@ public class Menu : MonoBehaviour
             {
                 // The rounded current value of the swipe control chooses the item to buy, which is
                 // the one DrawSkins shows in the centre.
-                if (!CoinShop.unlockSkinWithCoins(this.skins[(int)Mathf.Round(skinSwipeCtrl.currentValue)]))
+                if (!CoinShop.unlockSkinWithCoins(this.skins[skinSwipeCtrl.currentValue]))
                 {
                     InfoPanel.SetActive(true);
                     InfoText.text = "Insufficient Funds";
@@ -1451,7 +1450,7 @@ public class Menu : MonoBehaviour
         {
             if (!selectedWeaponAvailable)
             {
-                if (!CoinShop.unlockWeaponWithCoins(this.weapons[(int)Mathf.Round(weaponSwipeCtrl.currentValue)]))
+                if (!CoinShop.unlockWeaponWithCoins(this.weapons[weaponSwipeCtrl.currentValue]))
                 {
                     InfoPanel.SetActive(true);
                     InfoText.text = "Insufficient Funds";
@@ -1463,7 +1462,7 @@ public class Menu : MonoBehaviour
             if (!selectedLevelAvailable)
             {
                 Debug.Log(this.selectedLevelName + " " + this.selectedLevelAvailable);
-                if (!CoinShop.unlockLevelWithCoins(this.levels[(int)Mathf.Round(levelSwipeCtrl.currentValue)]))
+                if (!CoinShop.unlockLevelWithCoins(this.levels[levelSwipeCtrl.currentValue]))
                 {
                     InfoPanel.SetActive(true);
                     InfoText.text = "Insufficient Funds";
@@ -1475,15 +1474,15 @@ public class Menu : MonoBehaviour
     {
         if (menuState == MenuState.HERO)
         {
-            CarrotPrefs.SkinIndex = (int)(Mathf.Round(skinSwipeCtrl.currentValue));
+            CarrotPrefs.SkinIndex = skinSwipeCtrl.currentValue;
         }
         else if (menuState == MenuState.WEAPON)
         {
-            CarrotPrefs.WeaponIndex = (int)(Mathf.Round(weaponSwipeCtrl.currentValue));
+            CarrotPrefs.WeaponIndex = weaponSwipeCtrl.currentValue;
         }
         else if (menuState == MenuState.LEVEL_SELECT)
         {
-            CarrotPrefs.LevelIndex = (int)(Mathf.Round(levelSwipeCtrl.currentValue));
+            CarrotPrefs.LevelIndex = levelSwipeCtrl.currentValue;
         }
     }
     public void shopButton()
@@ -1566,25 +1565,25 @@ public class Menu : MonoBehaviour
     }
     /*
      * Logika kliknięcia na item wybranego poziomu
-     * @param desc nazwa wybranego itemu
+     * @param codename nazwa wybranego itemu
      */
-    public void levelListPressCallback(string desc)
+    public void levelListPressCallback(string codename)
     {
-        this.requestObject.requestLevelCodename = desc;
+        this.requestObject.requestLevelCodename = codename;
     }
 
-    public void skinListPressCallback(string desc)
+    public void skinListPressCallback(string codename)
     {
-        this.requestObject.requestSkinCodename = desc;
+        this.requestObject.requestSkinCodename = codename;
         // The chosen skin and weapon codenames are also saved to PlayerPrefs under fixed keys that
         // other code reads.
-        PlayerPrefs.SetString("chosesnSkin", desc);
+        PlayerPrefs.SetString("chosesnSkin", codename);
     }
 
-    public void weaponListPressCallback(string desc)
+    public void weaponListPressCallback(string codename)
     {
-        this.requestObject.requestWeaponCodename = desc;
-        PlayerPrefs.SetString("chosesnWeapon", desc);
+        this.requestObject.requestWeaponCodename = codename;
+        PlayerPrefs.SetString("chosesnWeapon", codename);
     }
 
     public void startFromCheckpoint(bool value)
@@ -1778,8 +1777,7 @@ public class Menu : MonoBehaviour
     #region DlugieMetody
     private string GetAppVersionText()
     {
-        var versionText = "v." + Application.version;
-        return versionText;
+        return "v." + Application.version;
     }
 
     private bool CheckHighScore()
@@ -1791,9 +1789,7 @@ public class Menu : MonoBehaviour
 
         var minScore = CarrotPrefs.HighScores.Min().score;
 
-        bool haveNewHighScore = (minScore < CarrotPrefs.LastScore);
-
-        return haveNewHighScore;
+        return minScore < CarrotPrefs.LastScore;
     }
 
     private void PopupHighScores()
@@ -1814,8 +1810,7 @@ public class Menu : MonoBehaviour
         if (inputHseName == null) inputHseName = string.Empty;
         // Names longer than 10 characters are cut to their first 10.
         if (inputHseName.Length > 10) inputHseName = inputHseName.Substring(0, 10);
-        var inputHseScore = CarrotPrefs.LastScore;
-        var insertedHse = new CarrotPrefs.HighScoreItem { name = inputHseName, score = (inputHseScore) };
+        var insertedHse = new CarrotPrefs.HighScoreItem { name = inputHseName, score = CarrotPrefs.LastScore };
         CarrotPrefs.HighScores.Add(insertedHse);
         CarrotPrefs.UpdateHighScores();
         CarrotPrefs.SaveHighScores();

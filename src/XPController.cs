@@ -7,7 +7,7 @@ public class XPController : MonoBehaviour
 
 	private static int tmpXP;
 
-	private static int[] xpTable = new int[7] { 200, 500, 1500, 3000, 5000, 7500, 10500 };
+	private static int[] xpTable = new int[] { 200, 500, 1500, 3000, 5000, 7500, 10500 };
 
 	private static int step = 0;
 
@@ -21,11 +21,11 @@ public class XPController : MonoBehaviour
 	{
 		checkLevelList(xp);
 		int result = 0;
-		for (int num = newXPTable.Count - 1; num >= 0; num--)
+		for (int i = newXPTable.Count - 1; i >= 0; i--)
 		{
-			if (xp >= newXPTable[num])
+			if (xp >= newXPTable[i])
 			{
-				result = num + 2;
+				result = i + 2;
 				break;
 			}
 		}
@@ -57,16 +57,16 @@ public class XPController : MonoBehaviour
 
 	public static int getNextLevelGems()
 	{
-		int num = 0;
-		int num2 = tmpXP + CarrotPrefs.Exp_boy;
-		int num3 = xpNumber(CarrotPrefs.Exp_boy);
-		int num4 = xpNumber(num2);
-		if (num4 - num3 > 0)
+		int gems = 0;
+		int newTotalXP = tmpXP + CarrotPrefs.Exp_boy;
+		int currentLevel = xpNumber(CarrotPrefs.Exp_boy);
+		int newLevel = xpNumber(newTotalXP);
+		if (newLevel - currentLevel > 0)
 		{
-			num = (num4 - num3) * 100;
+			gems = (newLevel - currentLevel) * 100;
 		}
-		CarrotPrefs.GemsAmout += num;
-		return num;
+		CarrotPrefs.GemsAmout += gems;
+		return gems;
 	}
 
 	private static void checkLevelList(int allXP)
