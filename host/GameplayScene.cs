@@ -103,24 +103,24 @@ static class GameplayScene
 
 		t = Hidden(c, "ControlsOverlay");
 		gc.controlsOverlay = t.gameObject;
-		ControlModeOverlay o = t.gameObject.AddComponent<ControlModeOverlay>();
-		o.infografika = Img(t, "Infografika");
-		o.grafikaTilt = Resources.Load<Sprite>("ui/tilt");
-		o.grafikaButtons = Resources.Load<Sprite>("ui/buttons");
+		ControlModeOverlay overlay = t.gameObject.AddComponent<ControlModeOverlay>();
+		overlay.infografika = Img(t, "Infografika");
+		overlay.grafikaTilt = Resources.Load<Sprite>("ui/tilt");
+		overlay.grafikaButtons = Resources.Load<Sprite>("ui/buttons");
 		foreach (string id in new string[] { "buttons", "tilt" })
 		{
-			DOTweenAnimation a = o.infografika.gameObject.AddComponent<DOTweenAnimation>();
+			DOTweenAnimation a = overlay.infografika.gameObject.AddComponent<DOTweenAnimation>();
 			a.id = id;
 			a.animationType = DOTweenAnimationType.Scale;
 			a.endValueV3 = new Vector3(1.1f, 1.1f, 1);
 			a.loops = -1;
 			a.loopType = LoopType.Yoyo;
 		}
-		o.tiltText = Make.Text(t, "TiltText", "Tilt the phone to steer");
-		o.buttonsText = Make.Text(t, "ButtonsText", "Hold the left or right side to steer");
-		o.arrows = Make.Obj("Arrows", t);
-		o.arrows.AddComponent<ArrowAnimator>().animObject = new ArrowAnimator.ElementDescriptor[] { Arrow(o.arrows, "Left", 1), Arrow(o.arrows, "Right", 0) };
-		o.ContinueButton = Make.Button(t, "ContinueButton", "OK", gc.controlsOverlayOFF).gameObject;
+		overlay.tiltText = Make.Text(t, "TiltText", "Tilt the phone to steer");
+		overlay.buttonsText = Make.Text(t, "ButtonsText", "Hold the left or right side to steer");
+		overlay.arrows = Make.Obj("Arrows", t);
+		overlay.arrows.AddComponent<ArrowAnimator>().animObject = new ArrowAnimator.ElementDescriptor[] { Arrow(overlay.arrows, "Left", 1), Arrow(overlay.arrows, "Right", 0) };
+		overlay.ContinueButton = Make.Button(t, "ContinueButton", "OK", gc.controlsOverlayOFF).gameObject;
 
 		t = Hidden(c, "ReviveScreen");
 		gc.ReviveScreen = t.gameObject;

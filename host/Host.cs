@@ -29,17 +29,17 @@ public static class Host
 
 	public static string Do(string command)
 	{
-		string[] a = command.Trim().Split(new char[] { ' ' }, 2);
-		string arg = a.Length > 1 ? a[1].Trim() : "";
+		string[] words = command.Trim().Split(new char[] { ' ' }, 2);
+		string arg = words.Length > 1 ? words[1].Trim() : "";
 		float[] n = Numbers(arg);
-		switch (a[0])
+		switch (words[0])
 		{
 			case "click":
 				GameObject go = Target(arg);
 				if (go == null)
 					return "no active button or toggle: " + arg + "\n";
 				Button b = go.GetComponent<Button>();
-				Selectable s = b != null ? (Selectable)b : go.GetComponent<Toggle>();
+				Selectable s = b != null ? b : go.GetComponent<Toggle>();
 				if (!s.interactable)
 					return arg + " is not interactable\n";
 				if (b != null)

@@ -284,9 +284,9 @@ static class Templates
 			El(pair, Kind.KsztaltBezOgraniczen, 2, 4, 0, null),
 			El(pooled, Kind.KsztaltBezOgraniczen, 1, 4, 0, null) };
 
-		MissionCollectNCoins coins = Mission(d, "coins15", "Collect 15 coins").AddComponent<MissionCollectNCoins>();
-		coins.targetNumber = 15;
-		coins.persistent = true;
+		MissionCollectNCoins coinMission = Mission(d, "coins15", "Collect 15 coins").AddComponent<MissionCollectNCoins>();
+		coinMission.targetNumber = 15;
+		coinMission.persistent = true;
 		Mission(d, "enemy1", "Destroy an enemy").AddComponent<MissionDestroyNEnemies>().targetNumber = 1;
 	}
 

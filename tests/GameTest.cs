@@ -13,6 +13,8 @@ public abstract class GameTest : IDisposable
 {
 	static readonly List<KeyValuePair<FieldInfo, object>> statics = Snapshot();
 	protected readonly string prefsPath = Path.GetTempFileName();
+	// What a finished mission stores under its key.
+	protected const int Finished = 0x1b;
 
 	protected GameTest()
 	{

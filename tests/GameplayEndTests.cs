@@ -55,7 +55,7 @@ public class GameplayEndTests : GameTest
 			Assert.Contains("Title: " + b[2] + " Completed", end);
 			Assert.DoesNotContain("BossHP", end);
 			Assert.True(GameControl.isLevelComplete);
-			Assert.Equal(0x1b, PlayerPrefs.GetInt("mission_" + b[0] + "_boss"));
+			Assert.Equal(Finished, PlayerPrefs.GetInt("mission_" + b[0] + "_boss"));
 			Assert.All(Find<Reporter>("SoundManager").logs.Where(l => l.StartsWith("Error") || l.StartsWith("Exception")),
 				l => Assert.Equal("Error: BroadcastMessage OnFinishGame has no receiver!", l));
 		}
@@ -175,7 +175,7 @@ public class GameplayEndTests : GameTest
 		Wait(0.5f);
 		Assert.Contains("StartGameScreen: Collect 15 coins  Destroy an enemy  Get Ready!", Host.Screen());
 		Drop("Parts/Coin");
-		Assert.Equal(0x1b, PlayerPrefs.GetInt("mission_level_1_underground_coins15"));
+		Assert.Equal(Finished, PlayerPrefs.GetInt("mission_level_1_underground_coins15"));
 		Assert.Equal(15, PlayerPrefs.GetInt("mission_level_1_underground_coins15_pint"));
 		Drop("Parts/Coin");
 		Assert.Single(gc.mentions, m => m.title == "Collect 15 coins" && m.stringPrefix == "Complete!");
@@ -315,7 +315,7 @@ public class GameplayEndTests : GameTest
 	public void OnlyPersistentMissionsResumeSavedProgressAndStateIsKeptPerLevel()
 	{
 		PlayerPrefs.SetInt("mission_level_3_city_coins5_pint", 4);
-		PlayerPrefs.SetInt("mission_level_2_underground2_boss", 0x1b);
+		PlayerPrefs.SetInt("mission_level_2_underground2_boss", Finished);
 		GameControl gc = Play("level_3_city", false);
 		Wait(0.5f);
 		Assert.Contains("StartGameScreen: Defeat the boss  Collect 5 coins  Get Ready!", Host.Screen());
@@ -324,7 +324,7 @@ public class GameplayEndTests : GameTest
 		Assert.Equal(2, gc.missions.activeMissions.Count);
 		for (int i = 0; i < 4; i++)
 			Drop("Parts/Coin");
-		Assert.Equal(0x1b, PlayerPrefs.GetInt("mission_level_3_city_coins5"));
+		Assert.Equal(Finished, PlayerPrefs.GetInt("mission_level_3_city_coins5"));
 		Assert.Single(gc.missions.activeMissions);
 	}
 
@@ -422,7 +422,7 @@ public class GameplayEndTests : GameTest
 	// A copy of a template under GameTemplates dropped on the player, who picks it up as it would in play.
 	static void Drop(string template)
 	{
-		GameObject go = (GameObject)UnityEngine.Object.Instantiate(GameControl.Instance.gameTemplates.transform.Find(template).gameObject);
+		GameObject go = UnityEngine.Object.Instantiate(GameControl.Instance.gameTemplates.transform.Find(template).gameObject);
 		go.transform.SetParent(GameControl.Instance.GameWorld_Platforms.transform, false);
 		go.transform.position = Player().transform.position;
 		go.SetActive(true);

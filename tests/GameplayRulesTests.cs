@@ -7,8 +7,6 @@ using Element = LevelDescriptor.RandomElementDescriptor;
 
 public class GameplayRulesTests : GameTest
 {
-	const int Finished = 0x1b;
-
 	[Fact]
 	public void FinishedMissionsAreSkippedAndAPersistentCountResumesThenFinishesOnce()
 	{

@@ -34,8 +34,8 @@ namespace UnityEngine
 			}
 			Coroutine c = new Coroutine { it = it, owner = owner, method = method };
 			all.Add(c);
-			if (owner.cos == null) owner.cos = new List<Coroutine>();
-			owner.cos.Add(c);
+			if (owner.coroutines == null) owner.coroutines = new List<Coroutine>();
+			owner.coroutines.Add(c);
 			c.Step();
 			return c;
 		}
@@ -76,7 +76,7 @@ namespace UnityEngine
 		void End()
 		{
 			done = true;
-			if (owner.cos != null) owner.cos.Remove(this);
+			if (owner.coroutines != null) owner.coroutines.Remove(this);
 		}
 
 		internal static void Resume(int phase)
@@ -85,16 +85,16 @@ namespace UnityEngine
 			foreach (Coroutine c in all.ToArray())
 			{
 				if (c.done || c.kind == Child) continue;
-				bool go = phase == NextFrame ? (c.kind == NextFrame && c.frame < PlayerLoop.frameCount) || (c.kind == Seconds && c.frame < PlayerLoop.frameCount && Time.t >= c.until - 1e-9) : c.kind == phase;
-				if (go) c.Step();
+				bool due = phase == NextFrame ? (c.kind == NextFrame && c.frame < PlayerLoop.frameCount) || (c.kind == Seconds && c.frame < PlayerLoop.frameCount && Time.t >= c.until - 1e-9) : c.kind == phase;
+				if (due) c.Step();
 			}
 			all.RemoveAll(x => x.done);
 		}
 
 		internal static void Stop(MonoBehaviour owner, IEnumerator it, Coroutine co, string method)
 		{
-			if (owner.cos == null) return;
-			foreach (Coroutine c in owner.cos.ToArray())
+			if (owner.coroutines == null) return;
+			foreach (Coroutine c in owner.coroutines.ToArray())
 				if (c == co || (it != null && c.it == it) || (method != null && c.method == method)) c.Kill();
 		}
 		void Kill()
@@ -104,8 +104,8 @@ namespace UnityEngine
 		}
 		internal static void StopAll(MonoBehaviour owner)
 		{
-			if (owner.cos == null || owner.cos.Count == 0) return;
-			foreach (Coroutine c in owner.cos.ToArray()) c.End();
+			if (owner.coroutines == null || owner.coroutines.Count == 0) return;
+			foreach (Coroutine c in owner.coroutines.ToArray()) c.End();
 		}
 	}
 }

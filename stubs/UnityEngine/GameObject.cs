@@ -176,7 +176,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal bool awoken, live, started;
 		[NonSerialized] internal Life.Callbacks cb;
-		[NonSerialized] internal System.Collections.Generic.List<Coroutine> cos;
+		[NonSerialized] internal System.Collections.Generic.List<Coroutine> coroutines;
 
 		public static void print(object message) { Debug.Log(message); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Coroutine.Start(this, routine, null); }

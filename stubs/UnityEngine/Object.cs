@@ -71,8 +71,7 @@ namespace UnityEngine
 			if ((object)src == null)
 			{
 				Object o = (Object)Activator.CreateInstance(original.GetType(), true);
-				Dictionary<object, object> m0 = new Dictionary<object, object>();
-				CopyFields(original, o, m0, 0);
+				CopyFields(original, o, new Dictionary<object, object>(), 0);
 				o.name = original.name + "(Clone)";
 				return o;
 			}
