@@ -104,8 +104,8 @@ public class Enemy_Base : MonoBehaviour {
 	}
 
 	public IEnumerator playSound() {//moja zmiana
-		// The hitSoundPlaying flag stops a second hit sound from starting before the current clip has
-		// finished.
+		// The hitSoundPlaying flag stops a second hit sound from starting before the current clip
+		// has finished.
 		if (bossSound != null && !hitSoundPlaying) {
 			hitSoundPlaying = true;
 			bossSound.Play();

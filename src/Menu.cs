@@ -1439,7 +1439,7 @@ public class Menu : MonoBehaviour
             {
                 // The rounded current value of the swipe control chooses the item to buy, which is
                 // the one DrawSkins shows in the centre.
-                if (!CoinShop.unlockSkinWithCoins(this.skins[skinSwipeCtrl.currentValue]))
+                if (!CoinShop.unlockSkinWithCoins(this.skins[(int)Mathf.Round(skinSwipeCtrl.currentValue)]))
                 {
                     InfoPanel.SetActive(true);
                     InfoText.text = "Insufficient Funds";
@@ -1450,7 +1450,7 @@ public class Menu : MonoBehaviour
         {
             if (!selectedWeaponAvailable)
             {
-                if (!CoinShop.unlockWeaponWithCoins(this.weapons[weaponSwipeCtrl.currentValue]))
+                if (!CoinShop.unlockWeaponWithCoins(this.weapons[(int)Mathf.Round(weaponSwipeCtrl.currentValue)]))
                 {
                     InfoPanel.SetActive(true);
                     InfoText.text = "Insufficient Funds";
@@ -1462,7 +1462,7 @@ public class Menu : MonoBehaviour
             if (!selectedLevelAvailable)
             {
                 Debug.Log(this.selectedLevelName + " " + this.selectedLevelAvailable);
-                if (!CoinShop.unlockLevelWithCoins(this.levels[levelSwipeCtrl.currentValue]))
+                if (!CoinShop.unlockLevelWithCoins(this.levels[(int)Mathf.Round(levelSwipeCtrl.currentValue)]))
                 {
                     InfoPanel.SetActive(true);
                     InfoText.text = "Insufficient Funds";
