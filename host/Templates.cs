@@ -77,7 +77,8 @@ static class Templates
 		Tpl(bar.transform, "End", "End", 20, 1, true);
 		Tpl(g, "checkpointText", null, 0, 0, false).SetActive(true);
 		Tpl(g, "Marker", null, 0, 0, false).SetActive(true);
-		GameObject end = Tpl(g, "EndgameBar", "ENDGAMEBAR", 40, 1, false);
+		// Wide enough that a player steered off a column without wrapping still falls onto it.
+		GameObject end = Tpl(g, "EndgameBar", "ENDGAMEBAR", 200, 1, false);
 		end.AddComponent<Rigidbody2D>().isKinematic = true;
 		end.AddComponent<EndgameBarMovement>();
 		GameObject trails = Make.Obj("TrailPool", g);

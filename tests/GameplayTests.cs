@@ -259,6 +259,8 @@ public class GameplayTests : GameTest
 		Do("click UICanvas/SmallPopup/First");
 		Assert.True(gc.playerInstance.activeSelf);
 		Wait(1);
+		// Far to the side of the column on a level without wrapping, the fall still meets the bar.
+		Player().position += new Vector3(40, 0, 0);
 		Die();
 		Do("click ReviveButton");
 		Assert.Contains("You don't have enough GEMS to revive! You have 150 GEMS.", Do("click UICanvas/Popup/First"));
@@ -433,7 +435,7 @@ public class GameplayTests : GameTest
 		Assert.True(Until(() => down ? Body().velocity.y < -1 : Body().velocity.y > 1, 3), Host.Screen() + Body().velocity);
 	}
 
-	// Steers the player off the column (and no further than the garbage bar is wide) until it falls onto the bar.
+	// Steers the player off the column until it falls onto the bar.
 	static void Die()
 	{
 		Do("tilt 1");
